@@ -1,104 +1,59 @@
 // Stand-in for the game engine's UnityEngine API: AudioClip, AudioSource and ParticleSystem (playing prints, nothing renders).
 using System;
 
-namespace UnityEngine
+namespace UnityEngine;
+
+public class AudioClip : Object
 {
-    public class AudioClip : Object
+    public AudioClip(string name)
     {
-        public AudioClip()
-        {
-        }
-
-        public AudioClip(string name)
-        {
-            this.name = name;
-        }
-
-        public static AudioClip Blank(string name)
-        {
-            return new AudioClip(name);
-        }
-
-        public float length { get; set; }
+        this.name = name;
     }
+}
 
-    public class AudioSource : Behaviour
+public class AudioSource : Behaviour
+{
+    public AudioClip clip;
+    public float volume = 1f;
+    public bool loop;
+    public bool playOnAwake = true;
+
+    public bool isPlaying { get; private set; }
+
+    public void Play()
     {
-        public AudioClip clip;
-        public float volume = 1f;
-        public float pitch = 1f;
-        public bool loop;
-        public bool mute;
-        public bool playOnAwake = true;
-
-        public bool isPlaying { get; private set; }
-
-        public void Play()
+        if (clip != null)
         {
-            if (clip == null)
-            {
-                return;
-            }
-            Console.Out.WriteLine("Audio: " + clip.name);
+            PlayOneShot(clip);
             isPlaying = true;
-        }
-
-        public void PlayOneShot(AudioClip clip)
-        {
-            PlayOneShot(clip, 1f);
-        }
-
-        public void PlayOneShot(AudioClip clip, float volumeScale)
-        {
-            if (clip == null)
-            {
-                return;
-            }
-            Console.Out.WriteLine("Audio: " + clip.name);
-        }
-
-        public void Stop()
-        {
-            isPlaying = false;
-        }
-
-        public void Pause()
-        {
-            isPlaying = false;
         }
     }
 
-    public class ParticleSystem : Component
+    public void PlayOneShot(AudioClip clip, float volumeScale = 1f)
     {
-        public bool isPlaying { get; private set; }
-
-        public void Play()
+        if (clip != null)
         {
-            Play(true);
+            Console.Out.WriteLine("Audio: " + clip.name);
         }
+    }
 
-        public void Play(bool withChildren)
-        {
-            isPlaying = true;
-        }
+    public void Stop()
+    {
+        isPlaying = false;
+    }
+}
 
-        public void Stop()
-        {
-            Stop(true);
-        }
+public class ParticleSystem : Component
+{
+    public bool isPlaying { get; private set; }
 
-        public void Stop(bool withChildren)
-        {
-            isPlaying = false;
-        }
+    public void Play()
+    {
+        isPlaying = true;
+    }
 
-        public void Pause()
-        {
-            isPlaying = false;
-        }
-
-        public void Clear()
-        {
-        }
+    public void Stop()
+    {
+        isPlaying = false;
     }
 }

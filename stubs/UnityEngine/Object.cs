@@ -1,181 +1,126 @@
 // Stand-in for the game engine's UnityEngine API: the base Object (naming, cloning, destroying, finding).
 using System;
-using System.Collections.Generic;
 
-namespace UnityEngine
+namespace UnityEngine;
+
+public class Object
 {
-    public class Object
+    private static int nextInstanceId = 1;
+
+    internal bool destroyed;
+    private string objectName = string.Empty;
+    private int instanceId = nextInstanceId++;
+
+    public virtual string name
     {
-        private static int nextInstanceId = 1;
+        get { return objectName; }
+        set { objectName = value ?? string.Empty; }
+    }
 
-        internal bool destroyed;
-        private string objectName = string.Empty;
-        private int instanceId = nextInstanceId++;
+    internal Object ShallowCopy()
+    {
+        Object copy = (Object)MemberwiseClone();
+        copy.instanceId = nextInstanceId++;
+        copy.destroyed = false;
+        return copy;
+    }
 
-        public virtual string name
+    public static Object Instantiate(Object original)
+    {
+        return Cloner.Clone(original, null, false, Vector3.zero, Quaternion.identity);
+    }
+
+    public static Object Instantiate(Object original, Vector3 position, Quaternion rotation)
+    {
+        return Cloner.Clone(original, null, true, position, rotation);
+    }
+
+    public static Object Instantiate(Object original, Transform parent)
+    {
+        return Cloner.Clone(original, parent, false, Vector3.zero, Quaternion.identity);
+    }
+
+    public static T Instantiate<T>(T original) where T : Object
+    {
+        return (T)Instantiate((Object)original);
+    }
+
+    public static T Instantiate<T>(T original, Transform parent) where T : Object
+    {
+        return (T)Instantiate((Object)original, parent);
+    }
+
+    public static void Destroy(Object obj, float t = 0f)
+    {
+        Engine.ScheduleDestroy(obj, t);
+    }
+
+    public static void DontDestroyOnLoad(Object target)
+    {
+        GameObject go = target as GameObject;
+        if (go == null && target is Component component)
         {
-            get { return objectName; }
-            set { objectName = value ?? string.Empty; }
+            go = component.gameObject;
         }
-
-        public int GetInstanceID()
+        if (go != null)
         {
-            return instanceId;
+            go.transform.root.gameObject.keepOnLoad = true;
         }
+    }
 
-        internal Object ShallowCopy()
+    public static Object FindObjectOfType(Type type)
+    {
+        foreach (Object found in Engine.FindAll(type))
         {
-            Object copy = (Object)MemberwiseClone();
-            copy.instanceId = nextInstanceId++;
-            copy.destroyed = false;
-            return copy;
+            return found;
         }
+        return null;
+    }
 
-        public static Object Instantiate(Object original)
-        {
-            return Cloner.Clone(original, null, false, Vector3.zero, Quaternion.identity);
-        }
+    public static T FindObjectOfType<T>() where T : Object
+    {
+        return (T)FindObjectOfType(typeof(T));
+    }
 
-        public static Object Instantiate(Object original, Vector3 position, Quaternion rotation)
-        {
-            return Cloner.Clone(original, null, true, position, rotation);
-        }
+    internal static bool IsNull(Object obj)
+    {
+        return ReferenceEquals(obj, null) || obj.destroyed;
+    }
 
-        public static Object Instantiate(Object original, Vector3 position, Quaternion rotation, Transform parent)
+    /// <summary>A destroyed object equals null, as in the engine.</summary>
+    public static bool operator ==(Object a, Object b)
+    {
+        bool aNull = IsNull(a);
+        bool bNull = IsNull(b);
+        if (aNull || bNull)
         {
-            return Cloner.Clone(original, parent, true, position, rotation);
+            return aNull && bNull;
         }
+        return ReferenceEquals(a, b);
+    }
 
-        public static Object Instantiate(Object original, Transform parent)
-        {
-            return Cloner.Clone(original, parent, false, Vector3.zero, Quaternion.identity);
-        }
+    public static bool operator !=(Object a, Object b)
+    {
+        return !(a == b);
+    }
 
-        public static Object Instantiate(Object original, Transform parent, bool instantiateInWorldSpace)
-        {
-            return Cloner.Clone(original, parent, false, Vector3.zero, Quaternion.identity);
-        }
+    public static implicit operator bool(Object obj)
+    {
+        return !IsNull(obj);
+    }
 
-        public static T Instantiate<T>(T original) where T : Object
-        {
-            return (T)Instantiate((Object)original);
-        }
+    public override bool Equals(object other)
+    {
+        return other == null ? IsNull(this) : ReferenceEquals(this, other);
+    }
 
-        public static T Instantiate<T>(T original, Transform parent) where T : Object
-        {
-            return (T)Instantiate((Object)original, parent);
-        }
+    public override int GetHashCode()
+    {
+        return instanceId;
+    }
 
-        public static T Instantiate<T>(T original, Vector3 position, Quaternion rotation) where T : Object
-        {
-            return (T)Instantiate((Object)original, position, rotation);
-        }
-
-        public static T Instantiate<T>(T original, Vector3 position, Quaternion rotation, Transform parent) where T : Object
-        {
-            return (T)Instantiate((Object)original, position, rotation, parent);
-        }
-
-        public static void Destroy(Object obj)
-        {
-            Engine.ScheduleDestroy(obj, 0f);
-        }
-
-        public static void Destroy(Object obj, float t)
-        {
-            Engine.ScheduleDestroy(obj, t);
-        }
-
-        public static void DestroyImmediate(Object obj)
-        {
-            Engine.DestroyNow(obj);
-        }
-
-        public static void DontDestroyOnLoad(Object target)
-        {
-            GameObject go = target as GameObject;
-            if (go == null && target is Component component)
-            {
-                go = component.gameObject;
-            }
-            if (go != null)
-            {
-                go.transform.root.gameObject.keepOnLoad = true;
-            }
-        }
-
-        public static Object FindObjectOfType(Type type)
-        {
-            foreach (Object found in Engine.FindAll(type))
-            {
-                return found;
-            }
-            return null;
-        }
-
-        public static T FindObjectOfType<T>() where T : Object
-        {
-            return (T)FindObjectOfType(typeof(T));
-        }
-
-        public static Object[] FindObjectsOfType(Type type)
-        {
-            return new List<Object>(Engine.FindAll(type)).ToArray();
-        }
-
-        public static T[] FindObjectsOfType<T>() where T : Object
-        {
-            List<T> list = new List<T>();
-            foreach (Object found in Engine.FindAll(typeof(T)))
-            {
-                list.Add((T)found);
-            }
-            return list.ToArray();
-        }
-
-        internal static bool IsNull(Object obj)
-        {
-            return ReferenceEquals(obj, null) || obj.destroyed;
-        }
-
-        public static bool operator ==(Object a, Object b)
-        {
-            bool aNull = IsNull(a);
-            bool bNull = IsNull(b);
-            if (aNull || bNull)
-            {
-                return aNull && bNull;
-            }
-            return ReferenceEquals(a, b);
-        }
-
-        public static bool operator !=(Object a, Object b)
-        {
-            return !(a == b);
-        }
-
-        public static implicit operator bool(Object obj)
-        {
-            return !IsNull(obj);
-        }
-
-        public override bool Equals(object other)
-        {
-            if (other == null)
-            {
-                return IsNull(this);
-            }
-            return ReferenceEquals(this, other);
-        }
-
-        public override int GetHashCode()
-        {
-            return instanceId;
-        }
-
-        public override string ToString()
-        {
-            return name + " (" + GetType().FullName + ")";
-        }
+    public override string ToString()
+    {
+        return name + " (" + GetType().FullName + ")";
     }
 }

@@ -1,73 +1,55 @@
 // Stand-in for the game engine's UnityEngine API: simulated Time (each frame is 1/60 s).
-namespace UnityEngine
+namespace UnityEngine;
+
+public static class Time
 {
-    public static class Time
+    internal static double timeValue;
+    internal static double unscaledTimeValue;
+    private static float timeScaleValue = 1f;
+
+    public static float deltaTime
     {
-        internal static double timeValue;
-        internal static double unscaledTimeValue;
-        internal static double levelLoadTime;
-        private static float timeScaleValue = 1f;
+        get { return Engine.FrameStep * timeScaleValue; }
+    }
 
-        public static float deltaTime
-        {
-            get { return Engine.FrameStep * timeScaleValue; }
-        }
+    public static float unscaledDeltaTime
+    {
+        get { return Engine.FrameStep; }
+    }
 
-        public static float unscaledDeltaTime
-        {
-            get { return Engine.FrameStep; }
-        }
+    public static float time
+    {
+        get { return (float)timeValue; }
+    }
 
-        public static float smoothDeltaTime
-        {
-            get { return deltaTime; }
-        }
+    public static float realtimeSinceStartup
+    {
+        get { return (float)unscaledTimeValue; }
+    }
 
-        public static float time
-        {
-            get { return (float)timeValue; }
-        }
+    public static float fixedDeltaTime { get; set; } = 0.02f;
 
-        public static float unscaledTime
-        {
-            get { return (float)unscaledTimeValue; }
-        }
+    public static float timeScale
+    {
+        get { return timeScaleValue; }
+        set { timeScaleValue = value < 0f ? 0f : value; }
+    }
 
-        public static float realtimeSinceStartup
-        {
-            get { return (float)unscaledTimeValue; }
-        }
+    public static int frameCount { get; internal set; }
 
-        public static float timeSinceLevelLoad
-        {
-            get { return (float)(timeValue - levelLoadTime); }
-        }
+    internal static void ResetClock()
+    {
+        timeValue = 0;
+        unscaledTimeValue = 0;
+        timeScaleValue = 1f;
+        fixedDeltaTime = 0.02f;
+        frameCount = 0;
+    }
 
-        public static float fixedDeltaTime { get; set; } = 0.02f;
-
-        public static float timeScale
-        {
-            get { return timeScaleValue; }
-            set { timeScaleValue = value < 0f ? 0f : value; }
-        }
-
-        public static int frameCount { get; internal set; }
-
-        internal static void ResetClock()
-        {
-            timeValue = 0;
-            unscaledTimeValue = 0;
-            levelLoadTime = 0;
-            timeScaleValue = 1f;
-            fixedDeltaTime = 0.02f;
-            frameCount = 0;
-        }
-
-        internal static void Advance()
-        {
-            frameCount++;
-            timeValue += (double)Engine.FrameStep * timeScaleValue;
-            unscaledTimeValue += Engine.FrameStep;
-        }
+    internal static void Advance()
+    {
+        frameCount++;
+        timeValue += (double)Engine.FrameStep * timeScaleValue;
+        unscaledTimeValue += Engine.FrameStep;
     }
 }

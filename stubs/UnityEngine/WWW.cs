@@ -1,272 +1,208 @@
 // Stand-in for the game engine's UnityEngine API: WWW and WWWForm (the request runs with HttpClient when the WWW is made).
 using System;
 using System.Collections.Generic;
+using System.Globalization;
 using System.IO;
 using System.Net.Http;
 using System.Net.Http.Headers;
 using System.Text;
 
-namespace UnityEngine
+namespace UnityEngine;
+
+/// <summary>Done once constructed: GET without body, else POST. With WWW_SERVER set, the request goes to that
+/// base with the original path and query. error is null on a 2xx answer.</summary>
+public class WWW : CustomYieldInstruction, IDisposable
 {
-    public class WWW : CustomYieldInstruction, IDisposable
+    private static readonly HttpClient client = new HttpClient { Timeout = TimeSpan.FromSeconds(5) };
+
+    private byte[] responseBytes = new byte[0];
+
+    public WWW(string url) : this(url, null, null)
     {
-        private static readonly HttpClient client = new HttpClient { Timeout = TimeSpan.FromSeconds(5) };
+    }
 
-        private readonly string requestUrl;
-        private byte[] responseBytes = new byte[0];
-        private string errorText;
-        private Dictionary<string, string> headersReceived =
-            new Dictionary<string, string>(StringComparer.OrdinalIgnoreCase);
+    public WWW(string url, WWWForm form) : this(url, form == null ? null : form.data, form == null ? null : form.headers)
+    {
+    }
 
-        public WWW(string url)
-            : this(url, null, null)
+    public WWW(string url, byte[] postData) : this(url, postData, null)
+    {
+    }
+
+    public WWW(string url, byte[] postData, Dictionary<string, string> headers)
+    {
+        this.url = url;
+        Send(postData, headers);
+    }
+
+    public string url { get; }
+
+    public bool isDone
+    {
+        get { return true; }
+    }
+
+    public string error { get; private set; }
+
+    public byte[] bytes
+    {
+        get { return responseBytes; }
+    }
+
+    public string text
+    {
+        get { return Decode(responseBytes); }
+    }
+
+    public Dictionary<string, string> responseHeaders { get; } = new Dictionary<string, string>(StringComparer.OrdinalIgnoreCase);
+
+    public override bool keepWaiting
+    {
+        get { return false; }
+    }
+
+    public void Dispose()
+    {
+    }
+
+    /// <summary>UTF-8 text without a leading byte order mark.</summary>
+    internal static string Decode(byte[] data)
+    {
+        string value = Encoding.UTF8.GetString(data);
+        return value.Length > 0 && value[0] == '\uFEFF' ? value.Substring(1) : value;
+    }
+
+    private void Send(byte[] postData, Dictionary<string, string> headers)
+    {
+        if (string.IsNullOrEmpty(url))
         {
+            error = "empty url";
+            return;
         }
-
-        public WWW(string url, WWWForm form)
-            : this(url, form == null ? null : form.data, form == null ? null : form.headers)
+        Uri target;
+        try
         {
-        }
-
-        public WWW(string url, byte[] postData)
-            : this(url, postData, null)
-        {
-        }
-
-        public WWW(string url, byte[] postData, Dictionary<string, string> headers)
-        {
-            requestUrl = url;
-            Send(url, postData, headers);
-        }
-
-        public string url
-        {
-            get { return requestUrl; }
-        }
-
-        public bool isDone
-        {
-            get { return true; }
-        }
-
-        public float progress
-        {
-            get { return 1f; }
-        }
-
-        public string error
-        {
-            get { return errorText; }
-        }
-
-        public byte[] bytes
-        {
-            get { return responseBytes; }
-        }
-
-        public string text
-        {
-            get
+            target = new Uri(url);
+            string server = Environment.GetEnvironmentVariable("WWW_SERVER");
+            if (!string.IsNullOrEmpty(server))
             {
-                string value = Encoding.UTF8.GetString(responseBytes);
-                return value.Length > 0 && value[0] == '\uFEFF' ? value.Substring(1) : value;
+                target = new Uri(server.TrimEnd('/') + target.PathAndQuery);
             }
         }
-
-        public Dictionary<string, string> responseHeaders
+        catch (UriFormatException)
         {
-            get { return headersReceived; }
+            error = "invalid url: " + url;
+            return;
         }
-
-        public override bool keepWaiting
+        try
         {
-            get { return false; }
-        }
-
-        public void Dispose()
-        {
-        }
-
-        private void Send(string url, byte[] postData, Dictionary<string, string> headers)
-        {
-            if (string.IsNullOrEmpty(url))
+            HttpRequestMessage request = new HttpRequestMessage(postData == null ? HttpMethod.Get : HttpMethod.Post, target);
+            if (postData != null)
             {
-                errorText = "empty url";
-                return;
+                request.Content = new ByteArrayContent(postData);
+                request.Content.Headers.ContentType = new MediaTypeHeaderValue("application/x-www-form-urlencoded");
             }
-            Uri target;
-            try
+            foreach (KeyValuePair<string, string> header in headers ?? new Dictionary<string, string>())
             {
-                target = Redirect(new Uri(url));
-            }
-            catch (UriFormatException)
-            {
-                errorText = "invalid url: " + url;
-                return;
-            }
-            try
-            {
-                HttpRequestMessage request = new HttpRequestMessage(postData == null ? HttpMethod.Get : HttpMethod.Post, target);
-                if (postData != null)
+                if (request.Content != null && string.Equals(header.Key, "Content-Type", StringComparison.OrdinalIgnoreCase))
                 {
-                    request.Content = new ByteArrayContent(postData);
-                    request.Content.Headers.ContentType = new MediaTypeHeaderValue("application/x-www-form-urlencoded");
+                    request.Content.Headers.Remove("Content-Type");
+                    request.Content.Headers.TryAddWithoutValidation("Content-Type", header.Value);
                 }
-                if (headers != null)
+                else if (!request.Headers.TryAddWithoutValidation(header.Key, header.Value) && request.Content != null)
                 {
-                    foreach (KeyValuePair<string, string> header in headers)
-                    {
-                        if (request.Content != null
-                            && string.Equals(header.Key, "Content-Type", StringComparison.OrdinalIgnoreCase))
-                        {
-                            request.Content.Headers.Remove("Content-Type");
-                            request.Content.Headers.TryAddWithoutValidation("Content-Type", header.Value);
-                        }
-                        else if (!request.Headers.TryAddWithoutValidation(header.Key, header.Value) && request.Content != null)
-                        {
-                            request.Content.Headers.TryAddWithoutValidation(header.Key, header.Value);
-                        }
-                    }
-                }
-                using (HttpResponseMessage response = client.Send(request))
-                {
-                    using (MemoryStream buffer = new MemoryStream())
-                    {
-                        response.Content.ReadAsStream().CopyTo(buffer);
-                        responseBytes = buffer.ToArray();
-                    }
-                    headersReceived["STATUS"] = "HTTP/" + response.Version + " " + (int)response.StatusCode + " " + response.ReasonPhrase;
-                    foreach (KeyValuePair<string, IEnumerable<string>> header in response.Headers)
-                    {
-                        headersReceived[header.Key] = string.Join(", ", header.Value);
-                    }
-                    foreach (KeyValuePair<string, IEnumerable<string>> header in response.Content.Headers)
-                    {
-                        headersReceived[header.Key] = string.Join(", ", header.Value);
-                    }
-                    int code = (int)response.StatusCode;
-                    if (code < 200 || code > 299)
-                    {
-                        errorText = code + " " + response.ReasonPhrase;
-                    }
+                    request.Content.Headers.TryAddWithoutValidation(header.Key, header.Value);
                 }
             }
-            catch (Exception e)
+            using (HttpResponseMessage response = client.Send(request))
             {
-                errorText = e is OperationCanceledException ? "Request timeout" : Describe(e);
+                MemoryStream buffer = new MemoryStream();
+                response.Content.ReadAsStream().CopyTo(buffer);
+                responseBytes = buffer.ToArray();
+                responseHeaders["STATUS"] = "HTTP/" + response.Version + " " + (int)response.StatusCode + " " + response.ReasonPhrase;
+                foreach (KeyValuePair<string, IEnumerable<string>> header in response.Headers)
+                {
+                    responseHeaders[header.Key] = string.Join(", ", header.Value);
+                }
+                foreach (KeyValuePair<string, IEnumerable<string>> header in response.Content.Headers)
+                {
+                    responseHeaders[header.Key] = string.Join(", ", header.Value);
+                }
+                int code = (int)response.StatusCode;
+                if (code < 200 || code > 299)
+                {
+                    error = code + " " + response.ReasonPhrase;
+                }
             }
         }
-
-        private static string Describe(Exception e)
+        catch (Exception e)
         {
             Exception inner = e;
             while (inner.InnerException != null && inner is HttpRequestException)
             {
                 inner = inner.InnerException;
             }
-            return string.IsNullOrEmpty(inner.Message) ? e.Message : inner.Message;
+            error = e is OperationCanceledException ? "Request timeout" : string.IsNullOrEmpty(inner.Message) ? e.Message : inner.Message;
         }
+    }
+}
 
-        private static Uri Redirect(Uri original)
+/// <summary>A multipart/form-data body.</summary>
+public class WWWForm
+{
+    private readonly MemoryStream body = new MemoryStream();
+    private readonly string boundary = "----StandInFormBoundary" + Guid.NewGuid().ToString("N");
+
+    public void AddField(string fieldName, string value)
+    {
+        AddPart(fieldName, null, Encoding.UTF8.GetBytes(value ?? string.Empty), "text/plain; charset=\"utf-8\"");
+    }
+
+    public void AddField(string fieldName, int i)
+    {
+        AddField(fieldName, i.ToString(CultureInfo.InvariantCulture));
+    }
+
+    public void AddBinaryData(string fieldName, byte[] contents, string fileName = null, string mimeType = null)
+    {
+        AddPart(fieldName, string.IsNullOrEmpty(fileName) ? fieldName + ".dat" : fileName, contents ?? new byte[0],
+            string.IsNullOrEmpty(mimeType) ? "application/octet-stream" : mimeType);
+    }
+
+    private void AddPart(string name, string fileName, byte[] content, string mimeType)
+    {
+        string head = "--" + boundary + "\r\nContent-Disposition: form-data; name=\"" + name + "\""
+            + (fileName == null ? string.Empty : "; filename=\"" + fileName + "\"")
+            + "\r\nContent-Type: " + mimeType + "\r\n\r\n";
+        Write(Encoding.UTF8.GetBytes(head), body);
+        Write(content, body);
+        Write(Encoding.ASCII.GetBytes("\r\n"), body);
+    }
+
+    public Dictionary<string, string> headers
+    {
+        get
         {
-            string server = Environment.GetEnvironmentVariable("WWW_SERVER");
-            if (string.IsNullOrEmpty(server))
+            return new Dictionary<string, string>
             {
-                return original;
-            }
-            return new Uri(server.TrimEnd('/') + original.PathAndQuery);
+                { "Content-Type", "multipart/form-data; boundary=\"" + boundary + "\"" },
+            };
         }
     }
 
-    public class WWWForm
+    public byte[] data
     {
-        private readonly List<Part> parts = new List<Part>();
-        private readonly string boundary = "----StandInFormBoundary" + Guid.NewGuid().ToString("N");
-
-        public void AddField(string fieldName, string value)
+        get
         {
-            parts.Add(new Part
-            {
-                Name = fieldName,
-                Content = Encoding.UTF8.GetBytes(value ?? string.Empty),
-                MimeType = "text/plain; charset=\"utf-8\"",
-            });
+            MemoryStream stream = new MemoryStream();
+            Write(body.ToArray(), stream);
+            Write(Encoding.ASCII.GetBytes("--" + boundary + "--\r\n"), stream);
+            return stream.ToArray();
         }
+    }
 
-        public void AddField(string fieldName, int i)
-        {
-            AddField(fieldName, i.ToString(System.Globalization.CultureInfo.InvariantCulture));
-        }
-
-        public void AddBinaryData(string fieldName, byte[] contents)
-        {
-            AddBinaryData(fieldName, contents, null, null);
-        }
-
-        public void AddBinaryData(string fieldName, byte[] contents, string fileName)
-        {
-            AddBinaryData(fieldName, contents, fileName, null);
-        }
-
-        public void AddBinaryData(string fieldName, byte[] contents, string fileName, string mimeType)
-        {
-            parts.Add(new Part
-            {
-                Name = fieldName,
-                FileName = string.IsNullOrEmpty(fileName) ? fieldName + ".dat" : fileName,
-                Content = contents ?? new byte[0],
-                MimeType = string.IsNullOrEmpty(mimeType) ? "application/octet-stream" : mimeType,
-            });
-        }
-
-        public Dictionary<string, string> headers
-        {
-            get
-            {
-                return new Dictionary<string, string>
-                {
-                    { "Content-Type", "multipart/form-data; boundary=\"" + boundary + "\"" },
-                };
-            }
-        }
-
-        public byte[] data
-        {
-            get
-            {
-                using (MemoryStream stream = new MemoryStream())
-                {
-                    foreach (Part part in parts)
-                    {
-                        StringBuilder head = new StringBuilder();
-                        head.Append("--").Append(boundary).Append("\r\n");
-                        head.Append("Content-Disposition: form-data; name=\"").Append(part.Name).Append('"');
-                        if (part.FileName != null)
-                        {
-                            head.Append("; filename=\"").Append(part.FileName).Append('"');
-                        }
-                        head.Append("\r\nContent-Type: ").Append(part.MimeType).Append("\r\n\r\n");
-                        Write(stream, Encoding.UTF8.GetBytes(head.ToString()));
-                        Write(stream, part.Content);
-                        Write(stream, Encoding.ASCII.GetBytes("\r\n"));
-                    }
-                    Write(stream, Encoding.ASCII.GetBytes("--" + boundary + "--\r\n"));
-                    return stream.ToArray();
-                }
-            }
-        }
-
-        private static void Write(Stream stream, byte[] bytes)
-        {
-            stream.Write(bytes, 0, bytes.Length);
-        }
-
-        private sealed class Part
-        {
-            public string Name;
-            public string FileName;
-            public string MimeType;
-            public byte[] Content;
-        }
+    private static void Write(byte[] bytes, Stream stream)
+    {
+        stream.Write(bytes, 0, bytes.Length);
     }
 }

@@ -3,200 +3,171 @@ using System;
 using PluginStandIns;
 using UnityEngine;
 
-namespace AudienceNetwork
+namespace AudienceNetwork;
+
+/// <summary>Both ad kinds' load and show; callbacks run only while the registered GameObject (if any) lives.</summary>
+internal sealed class FacebookAd
 {
-    /// <summary>
-    /// Delivers an ad's callbacks only while the GameObject it was registered with lives (any
-    /// time, when none was registered).
-    /// </summary>
-    internal sealed class FacebookOwner
+    private readonly StandInLoad m_load = new StandInLoad();
+    private readonly string m_kind;
+    private GameObject m_gameObject;
+    private bool m_registered;
+    private int m_shows;
+
+    internal FacebookAd(string kind)
     {
-        private GameObject m_gameObject;
-        private bool m_registered;
+        m_kind = kind;
+    }
 
-        public void Register(GameObject gameObject)
-        {
-            m_gameObject = gameObject;
-            m_registered = true;
-        }
+    private bool Alive
+    {
+        get { return !m_registered || m_gameObject != null; }
+    }
 
-        public void Call(Action callback)
-        {
-            if (callback != null && (!m_registered || m_gameObject != null))
-            {
-                callback();
-            }
-        }
+    internal void Register(GameObject gameObject)
+    {
+        m_gameObject = gameObject;
+        m_registered = true;
+    }
 
-        public void Call(Action<string> callback, string error)
+    internal void Call(Action callback)
+    {
+        if (callback != null && Alive)
         {
-            if (callback != null && (!m_registered || m_gameObject != null))
-            {
-                callback(error);
-            }
+            callback();
         }
     }
 
-    /// <summary>
-    /// Loads a frame after LoadAd (InterstitialAdDidLoad); Show logs its impression and it closes
-    /// (interstitialAdDidClose) after AdsStandIn.InterstitialSeconds of game time. Shown once, it
-    /// must be loaded again.
-    /// </summary>
-    public class InterstitialAd
+    // The callbacks are read when the load ends.
+    internal void Load(Func<Action> loaded, Func<Action<string>> failed)
     {
-        private readonly FacebookOwner m_owner = new FacebookOwner();
-        private readonly StandInLoad m_load = new StandInLoad();
-        private int m_shows;
-
-        public Action InterstitialAdDidLoad { get; set; }
-        public Action<string> InterstitialAdDidFailWithError { get; set; }
-        public Action InterstitialAdWillLogImpression { get; set; }
-        /// <summary>Never called: the stand-in's user never taps an ad.</summary>
-        public Action InterstitialAdDidClick { get; set; }
-        public Action interstitialAdDidClose { get; set; }
-
-        public InterstitialAd(string placementId)
+        m_load.Start(AdsStandIn.Available.Facebook, delegate(bool ok)
         {
-        }
-
-        public void Register(GameObject gameObject)
-        {
-            m_owner.Register(gameObject);
-        }
-
-        public void LoadAd()
-        {
-            m_load.Start(AdsStandIn.Available.Facebook, delegate(bool loaded)
+            Action<string> fail = ok ? null : failed();
+            if (ok)
             {
-                if (loaded)
-                {
-                    m_owner.Call(InterstitialAdDidLoad);
-                }
-                else
-                {
-                    m_owner.Call(InterstitialAdDidFailWithError, "No fill");
-                }
-            });
-        }
-
-        /// <summary>
-        /// False, showing nothing, when no ad is loaded.
-        /// </summary>
-        public bool Show()
-        {
-            if (!m_load.Loaded)
-            {
-                return false;
+                Call(loaded());
             }
-            m_load.Loaded = false;
-            int show = ++m_shows;
-            AdsStandIn.Say("Facebook interstitial shown");
-            m_owner.Call(InterstitialAdWillLogImpression);
-            AdsStandIn.After(AdsStandIn.InterstitialSeconds, delegate()
+            else if (fail != null && Alive)
             {
-                if (show != m_shows)
-                {
-                    return;
-                }
-                AdsStandIn.Say("Facebook interstitial closed");
-                m_owner.Call(interstitialAdDidClose);
-            });
-            return true;
-        }
-
-        /// <summary>
-        /// Drops the loaded ad and ends a show without its callbacks. The object can load again.
-        /// </summary>
-        public void Dispose()
-        {
-            m_load.Drop();
-            m_shows++;
-        }
+                fail("No fill");
+            }
+        });
     }
 
-    /// <summary>
-    /// Loads a frame after LoadAd (RewardedVideoAdDidLoad); Show logs its impression, plays for
-    /// AdsStandIn.RewardedVideoSeconds of game time, then completes (RewardedVideoAdComplete) and
-    /// closes (RewardedVideoAdDidClose). Shown once, it must be loaded again; Dispose leaves it
-    /// able to load.
-    /// </summary>
-    public class RewardedVideoAd
+    /// <summary>False when no ad is loaded; the endings run after seconds of game time unless Dispose came first.</summary>
+    internal bool Show(float seconds, Action impression, params Func<Action>[] endings)
     {
-        private readonly FacebookOwner m_owner = new FacebookOwner();
-        private readonly StandInLoad m_load = new StandInLoad();
-        private int m_shows;
-
-        public Action RewardedVideoAdDidLoad { get; set; }
-        public Action<string> RewardedVideoAdDidFailWithError { get; set; }
-        public Action RewardedVideoAdWillLogImpression { get; set; }
-        public Action RewardedVideoAdComplete { get; set; }
-        /// <summary>Never called: the stand-in's user never taps an ad.</summary>
-        public Action RewardedVideoAdDidClick { get; set; }
-        public Action RewardedVideoAdDidClose { get; set; }
-
-        public RewardedVideoAd(string placementId)
+        if (!m_load.Loaded)
         {
+            return false;
         }
-
-        public void Register(GameObject gameObject)
+        m_load.Loaded = false;
+        int show = ++m_shows;
+        AdsStandIn.Say("Facebook " + m_kind + " shown");
+        Call(impression);
+        AdsStandIn.After(seconds, delegate()
         {
-            m_owner.Register(gameObject);
-        }
-
-        public void LoadAd()
-        {
-            m_load.Start(AdsStandIn.Available.Facebook, delegate(bool loaded)
+            foreach (Func<Action> ending in endings)
             {
-                if (loaded)
+                if (show != m_shows)
                 {
-                    m_owner.Call(RewardedVideoAdDidLoad);
+                    return;
                 }
-                else
-                {
-                    m_owner.Call(RewardedVideoAdDidFailWithError, "No fill");
-                }
-            });
-        }
-
-        /// <summary>
-        /// False, showing nothing, when no video is loaded.
-        /// </summary>
-        public bool Show()
-        {
-            if (!m_load.Loaded)
-            {
-                return false;
+                Call(ending());
             }
-            m_load.Loaded = false;
-            int show = ++m_shows;
-            AdsStandIn.Say("Facebook rewarded video shown");
-            m_owner.Call(RewardedVideoAdWillLogImpression);
-            AdsStandIn.After(AdsStandIn.RewardedVideoSeconds, delegate()
-            {
-                if (show != m_shows)
-                {
-                    return;
-                }
-                AdsStandIn.Say("Facebook rewarded video complete");
-                m_owner.Call(RewardedVideoAdComplete);
-                if (show != m_shows)
-                {
-                    return;
-                }
-                AdsStandIn.Say("Facebook rewarded video closed");
-                m_owner.Call(RewardedVideoAdDidClose);
-            });
-            return true;
-        }
+        });
+        return true;
+    }
 
-        /// <summary>
-        /// Drops the loaded video and ends a show without its callbacks. The object can load
-        /// again: HDAds calls LoadAd right after it.
-        /// </summary>
-        public void Dispose()
-        {
-            m_load.Drop();
-            m_shows++;
-        }
+    /// <summary>Prints the ad's line and gives back the callback to run.</summary>
+    internal Action Say(string what, Action callback)
+    {
+        AdsStandIn.Say("Facebook " + m_kind + " " + what);
+        return callback;
+    }
+
+    /// <summary>Drops the loaded ad and ends a show without its callbacks; the ad can load again.</summary>
+    internal void Dispose()
+    {
+        m_load.Drop();
+        m_shows++;
+    }
+}
+
+/// <summary>Loads a frame after LoadAd; shown once, it closes after AdsStandIn.InterstitialSeconds.</summary>
+public class InterstitialAd
+{
+    private readonly FacebookAd m_ad = new FacebookAd("interstitial");
+
+    public Action InterstitialAdDidLoad { get; set; }
+    public Action<string> InterstitialAdDidFailWithError { get; set; }
+    public Action InterstitialAdWillLogImpression { get; set; }
+    /// <summary>Never called: the stand-in's user never taps an ad.</summary>
+    public Action InterstitialAdDidClick { get; set; }
+    public Action interstitialAdDidClose { get; set; }
+
+    public InterstitialAd(string placementId)
+    {
+    }
+
+    public void Register(GameObject gameObject)
+    {
+        m_ad.Register(gameObject);
+    }
+
+    public void LoadAd()
+    {
+        m_ad.Load(() => InterstitialAdDidLoad, () => InterstitialAdDidFailWithError);
+    }
+
+    public bool Show()
+    {
+        return m_ad.Show(AdsStandIn.InterstitialSeconds, InterstitialAdWillLogImpression,
+            () => m_ad.Say("closed", interstitialAdDidClose));
+    }
+
+    public void Dispose()
+    {
+        m_ad.Dispose();
+    }
+}
+
+/// <summary>Loads a frame after LoadAd; shown once, it plays RewardedVideoSeconds, then completes and closes.</summary>
+public class RewardedVideoAd
+{
+    private readonly FacebookAd m_ad = new FacebookAd("rewarded video");
+
+    public Action RewardedVideoAdDidLoad { get; set; }
+    public Action<string> RewardedVideoAdDidFailWithError { get; set; }
+    public Action RewardedVideoAdWillLogImpression { get; set; }
+    public Action RewardedVideoAdComplete { get; set; }
+    /// <summary>Never called: the stand-in's user never taps an ad.</summary>
+    public Action RewardedVideoAdDidClick { get; set; }
+    public Action RewardedVideoAdDidClose { get; set; }
+
+    public RewardedVideoAd(string placementId)
+    {
+    }
+
+    public void Register(GameObject gameObject)
+    {
+        m_ad.Register(gameObject);
+    }
+
+    public void LoadAd()
+    {
+        m_ad.Load(() => RewardedVideoAdDidLoad, () => RewardedVideoAdDidFailWithError);
+    }
+
+    public bool Show()
+    {
+        return m_ad.Show(AdsStandIn.RewardedVideoSeconds, RewardedVideoAdWillLogImpression,
+            () => m_ad.Say("complete", RewardedVideoAdComplete), () => m_ad.Say("closed", RewardedVideoAdDidClose));
+    }
+
+    public void Dispose()
+    {
+        m_ad.Dispose();
     }
 }

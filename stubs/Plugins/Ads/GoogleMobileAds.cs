@@ -2,285 +2,232 @@
 using System;
 using PluginStandIns;
 
-namespace GoogleMobileAds.Api
+namespace GoogleMobileAds.Api;
+
+public static class MobileAds
 {
-    public static class MobileAds
+    public static void Initialize(string appId)
     {
-        /// <summary>
-        /// The stand-in needs no app id: its ads load whether or not this ran.
-        /// </summary>
-        public static void Initialize(string appId)
-        {
-        }
+    }
+}
+
+/// <summary>The stand-in serves the same ads to every request, so a request carries nothing.</summary>
+public class AdRequest
+{
+    private AdRequest()
+    {
     }
 
-    /// <summary>
-    /// The stand-in serves the same ads to every request, so a request carries nothing.
-    /// </summary>
-    public class AdRequest
+    public class Builder
     {
-        private AdRequest()
+        public Builder AddTestDevice(string deviceId)
         {
+            return this;
         }
 
-        public class Builder
+        public AdRequest Build()
         {
-            public Builder AddTestDevice(string deviceId)
+            return new AdRequest();
+        }
+    }
+}
+
+public sealed class AdSize
+{
+    public static readonly AdSize Banner = new AdSize();
+
+    private AdSize()
+    {
+    }
+}
+
+public enum AdPosition
+{
+    Bottom,
+}
+
+public class AdFailedToLoadEventArgs : EventArgs
+{
+    public string Message { get; set; }
+}
+
+public class Reward : EventArgs
+{
+}
+
+internal static class Admob
+{
+    /// <summary>Loaded a frame later, or failed when Admob is switched off; handlers are read when it ends.</summary>
+    internal static void Load(StandInLoad load, object ad, Func<EventHandler<EventArgs>> loaded,
+        Func<EventHandler<AdFailedToLoadEventArgs>> failed, Action beforeLoaded = null)
+    {
+        load.Start(AdsStandIn.Available.Admob, delegate(bool ok)
+        {
+            if (ok)
             {
-                return this;
+                beforeLoaded?.Invoke();
+                loaded()?.Invoke(ad, EventArgs.Empty);
             }
-
-            public AdRequest Build()
+            else
             {
-                return new AdRequest();
+                failed()?.Invoke(ad, new AdFailedToLoadEventArgs { Message = "No fill" });
             }
-        }
+        });
     }
+}
 
-    public sealed class AdSize
-    {
-        public static readonly AdSize Banner = new AdSize();
-        public static readonly AdSize SmartBanner = new AdSize();
+/// <summary>Loads a frame after LoadAd; shown, it is used up and closes after AdsStandIn.InterstitialSeconds.</summary>
+public class InterstitialAd
+{
+    private readonly StandInLoad m_load = new StandInLoad();
+    private StandInTimer m_show;
 
-        private AdSize()
-        {
-        }
-    }
-
-    public enum AdPosition
-    {
-        Top,
-        Bottom,
-    }
-
-    public class AdFailedToLoadEventArgs : EventArgs
-    {
-        public string Message { get; set; }
-    }
-
-    public class Reward : EventArgs
-    {
-        public string Type { get; set; }
-        public double Amount { get; set; }
-    }
-
-    /// <summary>
-    /// Loads a frame after LoadAd; Show opens it (IsLoaded turns false) and it closes after
-    /// AdsStandIn.InterstitialSeconds of game time.
-    /// </summary>
-    public class InterstitialAd
-    {
-        private readonly StandInLoad m_load = new StandInLoad();
-        private StandInTimer m_show;
-
-        public event EventHandler<EventArgs> OnAdLoaded;
-        public event EventHandler<AdFailedToLoadEventArgs> OnAdFailedToLoad;
-        public event EventHandler<EventArgs> OnAdOpening;
-        public event EventHandler<EventArgs> OnAdClosed;
-#pragma warning disable CS0067 // never raised: the stand-in's user never taps an ad or leaves the app from one
-        public event EventHandler<EventArgs> OnAdLeavingApplication;
+    public event EventHandler<EventArgs> OnAdLoaded;
+    public event EventHandler<AdFailedToLoadEventArgs> OnAdFailedToLoad;
+    public event EventHandler<EventArgs> OnAdOpening;
+    public event EventHandler<EventArgs> OnAdClosed;
+#pragma warning disable CS0067 // never raised: the stand-in's user never leaves the app from an ad
+    public event EventHandler<EventArgs> OnAdLeavingApplication;
 #pragma warning restore CS0067
 
-        public InterstitialAd(string adUnitId)
-        {
-        }
-
-        public void LoadAd(AdRequest request)
-        {
-            m_load.Start(AdsStandIn.Available.Admob, delegate(bool loaded)
-            {
-                if (loaded)
-                {
-                    OnAdLoaded?.Invoke(this, EventArgs.Empty);
-                }
-                else
-                {
-                    OnAdFailedToLoad?.Invoke(this, new AdFailedToLoadEventArgs { Message = "No fill" });
-                }
-            });
-        }
-
-        public bool IsLoaded()
-        {
-            return m_load.Loaded;
-        }
-
-        public void Show()
-        {
-            if (!m_load.Loaded || (m_show != null && m_show.Pending))
-            {
-                return;
-            }
-            m_load.Loaded = false;
-            AdsStandIn.Say("Admob interstitial shown");
-            OnAdOpening?.Invoke(this, EventArgs.Empty);
-            m_show = AdsStandIn.After(AdsStandIn.InterstitialSeconds, delegate()
-            {
-                AdsStandIn.Say("Admob interstitial closed");
-                OnAdClosed?.Invoke(this, EventArgs.Empty);
-            });
-        }
+    public InterstitialAd(string adUnitId)
+    {
     }
 
-    /// <summary>
-    /// The one shared rewarded video. Loads a frame after LoadAd; Show opens and starts it, and
-    /// after AdsStandIn.RewardedVideoSeconds of game time it rewards, then closes.
-    /// </summary>
-    public class RewardBasedVideoAd
+    public void LoadAd(AdRequest request)
     {
-        private static RewardBasedVideoAd s_instance;
-
-        private readonly StandInLoad m_load = new StandInLoad();
-        private StandInTimer m_show;
-
-        public event EventHandler<EventArgs> OnAdLoaded;
-        public event EventHandler<AdFailedToLoadEventArgs> OnAdFailedToLoad;
-        public event EventHandler<EventArgs> OnAdOpening;
-        public event EventHandler<EventArgs> OnAdStarted;
-        public event EventHandler<Reward> OnAdRewarded;
-        public event EventHandler<EventArgs> OnAdClosed;
-#pragma warning disable CS0067 // never raised: the stand-in's user never taps an ad or leaves the app from one
-        public event EventHandler<EventArgs> OnAdLeavingApplication;
-#pragma warning restore CS0067
-
-        private RewardBasedVideoAd()
-        {
-        }
-
-        public static RewardBasedVideoAd Instance
-        {
-            get
-            {
-                if (s_instance == null)
-                {
-                    s_instance = new RewardBasedVideoAd();
-                }
-                return s_instance;
-            }
-        }
-
-        /// <summary>
-        /// Stand-in only (AdsStandIn.Reset): the next Instance is a new object with no handlers.
-        /// </summary>
-        internal static void ResetStandIn()
-        {
-            if (s_instance != null)
-            {
-                s_instance.m_load.Drop();
-            }
-            s_instance = null;
-        }
-
-        public void LoadAd(AdRequest request, string adUnitId)
-        {
-            m_load.Start(AdsStandIn.Available.Admob, delegate(bool loaded)
-            {
-                if (loaded)
-                {
-                    OnAdLoaded?.Invoke(this, EventArgs.Empty);
-                }
-                else
-                {
-                    OnAdFailedToLoad?.Invoke(this, new AdFailedToLoadEventArgs { Message = "No fill" });
-                }
-            });
-        }
-
-        public bool IsLoaded()
-        {
-            return m_load.Loaded;
-        }
-
-        public void Show()
-        {
-            if (!m_load.Loaded || (m_show != null && m_show.Pending))
-            {
-                return;
-            }
-            m_load.Loaded = false;
-            AdsStandIn.Say("Admob rewarded video shown");
-            OnAdOpening?.Invoke(this, EventArgs.Empty);
-            OnAdStarted?.Invoke(this, EventArgs.Empty);
-            m_show = AdsStandIn.After(AdsStandIn.RewardedVideoSeconds, delegate()
-            {
-                AdsStandIn.Say("Admob rewarded video rewarded");
-                OnAdRewarded?.Invoke(this, new Reward { Type = "Reward", Amount = 1 });
-                AdsStandIn.Say("Admob rewarded video closed");
-                OnAdClosed?.Invoke(this, EventArgs.Empty);
-            });
-        }
+        Admob.Load(m_load, this, () => OnAdLoaded, () => OnAdFailedToLoad);
     }
 
-    /// <summary>
-    /// A banner is on screen while it is loaded, not hidden and not destroyed; it starts unhidden,
-    /// as a new banner view does. Each change of that prints a line.
-    /// </summary>
-    public class BannerView
+    public bool IsLoaded()
     {
-        private readonly StandInLoad m_load = new StandInLoad();
-        private bool m_hidden;
-        private bool m_destroyed;
-        private bool m_onScreen;
+        return m_load.Loaded;
+    }
 
-        public event EventHandler<EventArgs> OnAdLoaded;
-        public event EventHandler<AdFailedToLoadEventArgs> OnAdFailedToLoad;
-#pragma warning disable CS0067 // never raised: the stand-in's user never taps a banner, which would open, close or leave the app
-        public event EventHandler<EventArgs> OnAdOpening;
-        public event EventHandler<EventArgs> OnAdClosed;
-        public event EventHandler<EventArgs> OnAdLeavingApplication;
+    public void Show()
+    {
+        if (!m_load.Loaded || (m_show != null && m_show.Pending))
+        {
+            return;
+        }
+        m_load.Loaded = false;
+        AdsStandIn.Say("Admob interstitial shown");
+        OnAdOpening?.Invoke(this, EventArgs.Empty);
+        m_show = AdsStandIn.After(AdsStandIn.InterstitialSeconds, delegate()
+        {
+            AdsStandIn.Say("Admob interstitial closed");
+            OnAdClosed?.Invoke(this, EventArgs.Empty);
+        });
+    }
+}
+
+/// <summary>The one shared rewarded video: shown, it rewards and closes after AdsStandIn.RewardedVideoSeconds.</summary>
+public class RewardBasedVideoAd
+{
+    private static RewardBasedVideoAd s_instance;
+
+    private readonly StandInLoad m_load = new StandInLoad();
+    private StandInTimer m_show;
+
+    public event EventHandler<EventArgs> OnAdLoaded;
+    public event EventHandler<AdFailedToLoadEventArgs> OnAdFailedToLoad;
+    public event EventHandler<EventArgs> OnAdOpening;
+    public event EventHandler<EventArgs> OnAdStarted;
+    public event EventHandler<Reward> OnAdRewarded;
+    public event EventHandler<EventArgs> OnAdClosed;
+#pragma warning disable CS0067 // never raised: the stand-in's user never leaves the app from an ad
+    public event EventHandler<EventArgs> OnAdLeavingApplication;
 #pragma warning restore CS0067
 
-        public BannerView(string adUnitId, AdSize adSize, AdPosition position)
-        {
-        }
+    private RewardBasedVideoAd()
+    {
+    }
 
-        public void LoadAd(AdRequest request)
-        {
-            if (m_destroyed)
-            {
-                return;
-            }
-            m_load.Start(AdsStandIn.Available.Admob, delegate(bool loaded)
-            {
-                if (loaded)
-                {
-                    Refresh();
-                    OnAdLoaded?.Invoke(this, EventArgs.Empty);
-                }
-                else
-                {
-                    OnAdFailedToLoad?.Invoke(this, new AdFailedToLoadEventArgs { Message = "No fill" });
-                }
-            });
-        }
+    public static RewardBasedVideoAd Instance
+    {
+        get { return s_instance ?? (s_instance = new RewardBasedVideoAd()); }
+    }
 
-        public void Show()
-        {
-            m_hidden = false;
-            Refresh();
-        }
+    // The next Instance is a new object with no handlers.
+    internal static void ResetStandIn()
+    {
+        s_instance?.m_load.Drop();
+        s_instance = null;
+    }
 
-        public void Hide()
-        {
-            m_hidden = true;
-            Refresh();
-        }
+    public void LoadAd(AdRequest request, string adUnitId)
+    {
+        Admob.Load(m_load, this, () => OnAdLoaded, () => OnAdFailedToLoad);
+    }
 
-        public void Destroy()
-        {
-            m_destroyed = true;
-            m_load.Drop();
-            Refresh();
-        }
+    public bool IsLoaded()
+    {
+        return m_load.Loaded;
+    }
 
-        private void Refresh()
+    public void Show()
+    {
+        if (!m_load.Loaded || (m_show != null && m_show.Pending))
         {
-            bool onScreen = m_load.Loaded && !m_hidden && !m_destroyed;
-            if (onScreen != m_onScreen)
-            {
-                m_onScreen = onScreen;
-                AdsStandIn.Say(onScreen ? "Admob banner shown" : "Admob banner hidden");
-            }
+            return;
+        }
+        m_load.Loaded = false;
+        AdsStandIn.Say("Admob rewarded video shown");
+        OnAdOpening?.Invoke(this, EventArgs.Empty);
+        OnAdStarted?.Invoke(this, EventArgs.Empty);
+        m_show = AdsStandIn.After(AdsStandIn.RewardedVideoSeconds, delegate()
+        {
+            AdsStandIn.Say("Admob rewarded video rewarded");
+            OnAdRewarded?.Invoke(this, new Reward());
+            AdsStandIn.Say("Admob rewarded video closed");
+            OnAdClosed?.Invoke(this, EventArgs.Empty);
+        });
+    }
+}
+
+/// <summary>On screen while loaded and not hidden (a new banner is not hidden); each change of that prints a line.</summary>
+public class BannerView
+{
+    private readonly StandInLoad m_load = new StandInLoad();
+    private bool m_hidden;
+    private bool m_onScreen;
+
+    public event EventHandler<EventArgs> OnAdLoaded;
+    public event EventHandler<AdFailedToLoadEventArgs> OnAdFailedToLoad;
+#pragma warning disable CS0067 // never raised: the stand-in's user never taps a banner
+    public event EventHandler<EventArgs> OnAdOpening;
+    public event EventHandler<EventArgs> OnAdClosed;
+    public event EventHandler<EventArgs> OnAdLeavingApplication;
+#pragma warning restore CS0067
+
+    public BannerView(string adUnitId, AdSize adSize, AdPosition position)
+    {
+    }
+
+    public void LoadAd(AdRequest request)
+    {
+        Admob.Load(m_load, this, () => OnAdLoaded, () => OnAdFailedToLoad, Refresh);
+    }
+
+    public void Show()
+    {
+        m_hidden = false;
+        Refresh();
+    }
+
+    public void Hide()
+    {
+        m_hidden = true;
+        Refresh();
+    }
+
+    private void Refresh()
+    {
+        bool onScreen = m_load.Loaded && !m_hidden;
+        if (onScreen != m_onScreen)
+        {
+            m_onScreen = onScreen;
+            AdsStandIn.Say(onScreen ? "Admob banner shown" : "Admob banner hidden");
         }
     }
 }

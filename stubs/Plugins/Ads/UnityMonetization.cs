@@ -3,174 +3,144 @@ using System;
 using System.Collections.Generic;
 using PluginStandIns;
 
-namespace UnityEngine.Monetization
+namespace UnityEngine.Monetization;
+
+public enum ShowResult
 {
-    public enum ShowResult
+    Finished,
+    Skipped,
+    Failed,
+}
+
+public delegate void ShowAdFinishedCallback(ShowResult finishState);
+
+public class PlacementContent
+{
+    internal PlacementContent(string placementId)
     {
-        Finished,
-        Skipped,
-        Failed,
+        PlacementId = placementId;
     }
 
-    public delegate void ShowAdFinishedCallback(ShowResult finishState);
+    internal string PlacementId { get; }
+}
 
-    public class PlacementContent
+/// <summary>Shown, a "reward" placement plays RewardedVideoSeconds, any other InterstitialSeconds; then Finished.</summary>
+public class ShowAdPlacementContent : PlacementContent
+{
+    internal ShowAdPlacementContent(string placementId) : base(placementId)
     {
-        internal PlacementContent(string placementId)
-        {
-            PlacementId = placementId;
-        }
-
-        internal string PlacementId { get; }
     }
 
-    /// <summary>
-    /// Shown, a placement whose id names a reward ("rewardedVideo") plays for
-    /// AdsStandIn.RewardedVideoSeconds of game time and any other for
-    /// AdsStandIn.InterstitialSeconds; it then ends Finished through the callback.
-    /// </summary>
-    public class ShowAdPlacementContent : PlacementContent
+    public void Show(ShowAdFinishedCallback callback = null)
     {
-        internal ShowAdPlacementContent(string placementId) : base(placementId)
+        if (!Monetization.IsReady(PlacementId))
         {
+            AdsStandIn.Say("Unity " + PlacementId + " not ready");
+            callback?.Invoke(ShowResult.Failed);
+            return;
         }
-
-        public void Show()
+        bool rewarded = PlacementId.IndexOf("reward", StringComparison.OrdinalIgnoreCase) >= 0;
+        AdsStandIn.Say(rewarded ? "Unity rewarded video shown" : "Unity interstitial shown");
+        Monetization.s_showing[PlacementId] = AdsStandIn.After(rewarded ? AdsStandIn.RewardedVideoSeconds : AdsStandIn.InterstitialSeconds, delegate()
         {
-            Show(null);
-        }
-
-        /// <summary>
-        /// Not ready, it shows nothing and the callback gets Failed at once.
-        /// </summary>
-        public void Show(ShowAdFinishedCallback callback)
-        {
-            if (!Monetization.IsReady(PlacementId))
-            {
-                AdsStandIn.Say("Unity " + PlacementId + " not ready");
-                callback?.Invoke(ShowResult.Failed);
-                return;
-            }
-            bool rewarded = PlacementId.IndexOf("reward", StringComparison.OrdinalIgnoreCase) >= 0;
-            string kind = rewarded ? "rewarded video" : "interstitial";
-            string placementId = PlacementId;
-            AdsStandIn.Say("Unity " + kind + " shown");
-            StandInTimer show = AdsStandIn.After(rewarded ? AdsStandIn.RewardedVideoSeconds : AdsStandIn.InterstitialSeconds, delegate()
-            {
-                Monetization.EndShow(placementId);
-                AdsStandIn.Say(rewarded ? "Unity rewarded video finished" : "Unity interstitial closed");
-                callback?.Invoke(ShowResult.Finished);
-            });
-            Monetization.StartShow(placementId, show);
-        }
+            Monetization.EndShow(PlacementId);
+            AdsStandIn.Say(rewarded ? "Unity rewarded video finished" : "Unity interstitial closed");
+            callback?.Invoke(ShowResult.Finished);
+        });
     }
+}
 
-    /// <summary>
-    /// Initialize makes every placement ready a frame later. A placement is not ready while it is
-    /// shown; after a show it fills again by itself a frame later, as the SDK caches the next ad.
-    /// With AdsStandIn.Available.Unity off, nothing becomes ready (a later Initialize, switched
-    /// on again, fills what is empty).
-    /// </summary>
-    public static class Monetization
+/// <summary>Placements are ready a frame after Initialize, and refill a frame after a show (never while
+/// AdsStandIn.Available.Unity is off; a later Initialize fills what is empty).</summary>
+public static class Monetization
+{
+    private static bool s_initialized;
+    private static StandInTimer s_initializing;
+    internal static readonly Dictionary<string, StandInTimer> s_showing = new Dictionary<string, StandInTimer>();
+    private static readonly Dictionary<string, StandInLoad> s_refills = new Dictionary<string, StandInLoad>();
+    private static readonly Dictionary<string, ShowAdPlacementContent> s_contents = new Dictionary<string, ShowAdPlacementContent>();
+
+    public static void Initialize(string gameId, bool testMode)
     {
-        private static bool s_initialized;
-        private static StandInTimer s_initializing;
-        private static readonly Dictionary<string, StandInTimer> s_showing = new Dictionary<string, StandInTimer>();
-        private static readonly Dictionary<string, StandInLoad> s_refills = new Dictionary<string, StandInLoad>();
-        private static readonly Dictionary<string, ShowAdPlacementContent> s_contents = new Dictionary<string, ShowAdPlacementContent>();
-
-        public static void Initialize(string gameId, bool testMode)
+        if (!AdsStandIn.Available.Unity)
         {
-            if (!AdsStandIn.Available.Unity)
+            return;
+        }
+        if (!s_initialized)
+        {
+            if (s_initializing == null || !s_initializing.Pending)
             {
-                return;
-            }
-            if (!s_initialized)
-            {
-                if (s_initializing == null || !s_initializing.Pending)
+                s_initializing = AdsStandIn.After(AdsStandIn.LoadSeconds, delegate()
                 {
-                    s_initializing = AdsStandIn.After(AdsStandIn.LoadSeconds, delegate()
-                    {
-                        s_initializing = null;
-                        s_initialized = true;
-                    });
-                }
-                return;
+                    s_initializing = null;
+                    s_initialized = true;
+                });
             }
-            foreach (StandInLoad refill in s_refills.Values)
-            {
-                if (!refill.Loaded)
-                {
-                    refill.Start(true, null);
-                }
-            }
+            return;
         }
-
-        public static bool IsReady(string placementId)
+        foreach (StandInLoad refill in s_refills.Values)
         {
-            if (!s_initialized || placementId == null || IsShowing(placementId))
-            {
-                return false;
-            }
-            StandInLoad refill;
-            return !s_refills.TryGetValue(placementId, out refill) || refill.Loaded;
-        }
-
-        public static PlacementContent GetPlacementContent(string placementId)
-        {
-            if (placementId == null)
-            {
-                return null;
-            }
-            ShowAdPlacementContent content;
-            if (!s_contents.TryGetValue(placementId, out content))
-            {
-                content = new ShowAdPlacementContent(placementId);
-                s_contents[placementId] = content;
-            }
-            return content;
-        }
-
-        private static bool IsShowing(string placementId)
-        {
-            StandInTimer show;
-            return s_showing.TryGetValue(placementId, out show) && show.Pending;
-        }
-
-        internal static void StartShow(string placementId, StandInTimer show)
-        {
-            s_showing[placementId] = show;
-        }
-
-        /// <summary>
-        /// The shown ad is used up: the placement is empty and fetches the next one.
-        /// </summary>
-        internal static void EndShow(string placementId)
-        {
-            s_showing.Remove(placementId);
-            StandInLoad refill;
-            if (!s_refills.TryGetValue(placementId, out refill))
-            {
-                refill = new StandInLoad();
-                s_refills[placementId] = refill;
-            }
-            refill.Loaded = false;
-            if (AdsStandIn.Available.Unity)
+            if (!refill.Loaded)
             {
                 refill.Start(true, null);
             }
         }
+    }
 
-        /// <summary>
-        /// Stand-in only (AdsStandIn.Reset): as before the first Initialize.
-        /// </summary>
-        internal static void ResetStandIn()
+    public static bool IsReady(string placementId)
+    {
+        if (!s_initialized || placementId == null || IsShowing(placementId))
         {
-            s_initialized = false;
-            s_initializing = null;
-            s_showing.Clear();
-            s_refills.Clear();
-            s_contents.Clear();
+            return false;
         }
+        StandInLoad refill;
+        return !s_refills.TryGetValue(placementId, out refill) || refill.Loaded;
+    }
+
+    public static PlacementContent GetPlacementContent(string placementId)
+    {
+        if (placementId == null)
+        {
+            return null;
+        }
+        ShowAdPlacementContent content;
+        if (!s_contents.TryGetValue(placementId, out content))
+        {
+            content = new ShowAdPlacementContent(placementId);
+            s_contents[placementId] = content;
+        }
+        return content;
+    }
+
+    private static bool IsShowing(string placementId)
+    {
+        StandInTimer show;
+        return s_showing.TryGetValue(placementId, out show) && show.Pending;
+    }
+
+    // The shown ad is used up: the placement is empty and fetches the next one.
+    internal static void EndShow(string placementId)
+    {
+        s_showing.Remove(placementId);
+        StandInLoad refill;
+        if (!s_refills.TryGetValue(placementId, out refill))
+        {
+            refill = new StandInLoad();
+            s_refills[placementId] = refill;
+        }
+        refill.Loaded = false;
+        if (AdsStandIn.Available.Unity)
+        {
+            refill.Start(true, null);
+        }
+    }
+
+    internal static void ResetStandIn()
+    {
+        s_initialized = false;
+        s_initializing = null;
+        s_showing.Clear();
+        s_refills.Clear();
+        s_contents.Clear();
     }
 }

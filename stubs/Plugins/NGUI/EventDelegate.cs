@@ -4,12 +4,11 @@ using System.Collections.Generic;
 using System.Reflection;
 using UnityEngine;
 
+/// <summary>A copy made by Instantiate keeps the target and method name, not the callback (as the engine serializes it).</summary>
 [Serializable]
 public class EventDelegate
 {
     public delegate void Callback();
-
-    public bool oneShot;
 
     [SerializeField]
     private MonoBehaviour mTarget;
@@ -20,46 +19,7 @@ public class EventDelegate
     [NonSerialized]
     private Callback mCallback;
 
-    public EventDelegate()
-    {
-    }
-
     public EventDelegate(Callback call)
-    {
-        Set(call);
-    }
-
-    public EventDelegate(MonoBehaviour target, string methodName)
-    {
-        Set(target, methodName);
-    }
-
-    public MonoBehaviour target
-    {
-        get { return mTarget; }
-        set
-        {
-            mTarget = value;
-            mCallback = null;
-        }
-    }
-
-    public string methodName
-    {
-        get { return mMethodName; }
-        set
-        {
-            mMethodName = value;
-            mCallback = null;
-        }
-    }
-
-    public bool isValid
-    {
-        get { return mCallback != null || (mTarget != null && !string.IsNullOrEmpty(mMethodName)); }
-    }
-
-    public void Set(Callback call)
     {
         mCallback = call;
         if (call != null && call.Target is MonoBehaviour behaviour)
@@ -67,16 +27,10 @@ public class EventDelegate
             mTarget = behaviour;
             mMethodName = call.Method.Name;
         }
-        else
-        {
-            mTarget = null;
-            mMethodName = null;
-        }
     }
 
-    public void Set(MonoBehaviour target, string methodName)
+    public EventDelegate(MonoBehaviour target, string methodName)
     {
-        mCallback = null;
         mTarget = target;
         mMethodName = methodName;
     }
@@ -97,7 +51,12 @@ public class EventDelegate
         {
             return false;
         }
-        MethodInfo method = FindMethod(mTarget.GetType(), mMethodName);
+        MethodInfo method = null;
+        for (Type t = mTarget.GetType(); t != null && method == null; t = t.BaseType)
+        {
+            method = Array.Find(t.GetMethods(BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.DeclaredOnly),
+                m => m.Name == mMethodName && m.GetParameters().Length == 0);
+        }
         if (method == null)
         {
             Debug.LogError("EventDelegate: " + mTarget.GetType() + " has no method " + mMethodName + "()");
@@ -114,22 +73,6 @@ public class EventDelegate
         return true;
     }
 
-    private static MethodInfo FindMethod(Type type, string name)
-    {
-        const BindingFlags flags = BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.DeclaredOnly;
-        for (Type t = type; t != null; t = t.BaseType)
-        {
-            foreach (MethodInfo method in t.GetMethods(flags))
-            {
-                if (method.Name == name && method.GetParameters().Length == 0)
-                {
-                    return method;
-                }
-            }
-        }
-        return null;
-    }
-
     public static void Execute(List<EventDelegate> list)
     {
         if (list == null)
@@ -138,90 +81,32 @@ public class EventDelegate
         }
         foreach (EventDelegate del in list.ToArray())
         {
-            if (del == null)
+            if (del != null)
             {
-                continue;
-            }
-            del.Execute();
-            if (del.oneShot)
-            {
-                list.Remove(del);
+                del.Execute();
             }
         }
     }
 
     public static bool IsValid(List<EventDelegate> list)
     {
-        if (list != null)
-        {
-            foreach (EventDelegate del in list)
-            {
-                if (del != null && del.isValid)
-                {
-                    return true;
-                }
-            }
-        }
-        return false;
+        return list != null && list.Exists(del => del != null
+            && (del.mCallback != null || (del.mTarget != null && !string.IsNullOrEmpty(del.mMethodName))));
     }
 
-    public static EventDelegate Set(List<EventDelegate> list, Callback callback)
-    {
-        if (list == null)
-        {
-            return null;
-        }
-        list.Clear();
-        EventDelegate del = new EventDelegate(callback);
-        list.Add(del);
-        return del;
-    }
-
+    /// <summary>Adds the callback unless the list holds it already.</summary>
     public static EventDelegate Add(List<EventDelegate> list, Callback callback)
     {
-        return Add(list, callback, false);
-    }
-
-    public static EventDelegate Add(List<EventDelegate> list, Callback callback, bool oneShot)
-    {
         if (list == null)
         {
             return null;
         }
-        foreach (EventDelegate existing in list)
+        EventDelegate del = list.Find(existing => existing != null && existing.mCallback == callback && callback != null);
+        if (del == null)
         {
-            if (existing != null && existing.mCallback == callback && callback != null)
-            {
-                return existing;
-            }
+            del = new EventDelegate(callback);
+            list.Add(del);
         }
-        EventDelegate del = new EventDelegate(callback) { oneShot = oneShot };
-        list.Add(del);
         return del;
-    }
-
-    public static void Add(List<EventDelegate> list, EventDelegate ev)
-    {
-        if (list != null && ev != null && !list.Contains(ev))
-        {
-            list.Add(ev);
-        }
-    }
-
-    public static bool Remove(List<EventDelegate> list, Callback callback)
-    {
-        if (list == null)
-        {
-            return false;
-        }
-        foreach (EventDelegate existing in list)
-        {
-            if (existing != null && existing.mCallback == callback)
-            {
-                list.Remove(existing);
-                return true;
-            }
-        }
-        return false;
     }
 }

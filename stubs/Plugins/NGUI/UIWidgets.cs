@@ -3,46 +3,15 @@ using UnityEngine;
 
 public class UIWidget : MonoBehaviour
 {
-    [SerializeField]
-    private int mWidth = 100;
-
-    [SerializeField]
-    private int mHeight = 100;
-
-    [SerializeField]
-    private int mDepth;
-
-    [SerializeField]
-    private Color mColor = Color.white;
-
-    public int width
-    {
-        get { return mWidth; }
-        set { mWidth = value; }
-    }
-
-    public int height
-    {
-        get { return mHeight; }
-        set { mHeight = value; }
-    }
-
-    public int depth
-    {
-        get { return mDepth; }
-        set { mDepth = value; }
-    }
-
-    public Color color
-    {
-        get { return mColor; }
-        set { mColor = value; }
-    }
+    public int width = 100;
+    public int height = 100;
+    public int depth;
+    public Color color = Color.white;
 
     public float alpha
     {
-        get { return mColor.a; }
-        set { mColor.a = value; }
+        get { return color.a; }
+        set { color.a = value; }
     }
 
     public void MarkAsChanged()
@@ -52,26 +21,15 @@ public class UIWidget : MonoBehaviour
 
 public class UISprite : UIWidget
 {
-    [SerializeField]
-    private string mSpriteName = string.Empty;
+    public string spriteName = string.Empty;
 
     [SerializeField]
     private float mFillAmount = 1f;
-
-    public string spriteName
-    {
-        get { return mSpriteName; }
-        set { mSpriteName = value; }
-    }
 
     public float fillAmount
     {
         get { return mFillAmount; }
         set { mFillAmount = Mathf.Clamp01(value); }
-    }
-
-    public void MakePixelPerfect()
-    {
     }
 }
 
@@ -89,6 +47,4 @@ public class UILabel : UIWidget
         get { return mText; }
         set { mText = value ?? string.Empty; }
     }
-
-    public int fontSize { get; set; } = 20;
 }
