@@ -1,0 +1,32 @@
+using System;
+using System.IO;
+using System.Security.Cryptography;
+
+namespace Model
+{
+    /// <summary>
+    /// The build's check code, sent with sign-in and reports so the server can tell a changed build:
+    /// the start of the SHA-256 of the game's assembly file.
+    /// </summary>
+    public static class HDAppCheck
+    {
+        private static string mCode = string.Empty;
+
+        public static void Init()
+        {
+            string path = typeof(HDAppCheck).Assembly.Location;
+            if (string.IsNullOrEmpty(path) || !File.Exists(path))
+            {
+                mCode = string.Empty;
+                return;
+            }
+            byte[] hash = SHA256.HashData(File.ReadAllBytes(path));
+            mCode = Convert.ToHexString(hash, 0, 8).ToLowerInvariant();
+        }
+
+        public static string GetCode()
+        {
+            return mCode;
+        }
+    }
+}
