@@ -53,6 +53,8 @@ public class HDAds : MonoBehaviour
 
     private static readonly string AdmobRewardID = "YOUR_ADMOB_REWARD_ID";
 
+    private static readonly string AdmobBannerID = "YOUR_ADMOB_BANNER_ID";
+
     [Header("FacebookAds")]
     private static readonly string FacebookInterstitialKey = "YOUR_FACEBOOK_INTERSTITIAL_PLACEMENT_ID";
     private static readonly string FacebookRewardVideoKey = "YOUR_FACEBOOK_REWARD_VIDEO_PLACEMENT_ID";
@@ -158,6 +160,16 @@ public class HDAds : MonoBehaviour
         }
 
         interstitialType = 0;
+
+        // Bottom banner, hidden until the Game scene shows it with ChangeBottomBannerState.
+        mAdmobBannerView = new BannerView(AdmobBannerID, AdSize.Banner, AdPosition.Bottom);
+        mAdmobBannerView.OnAdLoaded += HandleBannerOnAdLoaded;
+        mAdmobBannerView.OnAdFailedToLoad += HandleBannerOnAdFailedToLoad;
+        mAdmobBannerView.OnAdOpening += HandleBannerOnAdOpened;
+        mAdmobBannerView.OnAdClosed += HandleBannerOnAdClosed;
+        mAdmobBannerView.OnAdLeavingApplication += HandleBannerOnAdLeavingApplication;
+        mAdmobBannerView.Hide();
+        mAdmobBannerView.LoadAd(new AdRequest.Builder().Build());
 
         // 보상형 비디오 어드민
         mAdmobRewardVideo = RewardBasedVideoAd.Instance;
@@ -746,7 +758,7 @@ public class HDAds : MonoBehaviour
         WWW req = null;
         if (isPost)
         {
-            var param = new HDModel.PostParameter();
+            var param = new HDPostParameter();
             req = param.MakeRequest(URL);
         }
         else
