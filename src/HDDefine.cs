@@ -159,3 +159,17 @@ namespace HDDefine
 namespace HDR { }
 namespace HDL { }
 namespace HDK { }
+
+namespace HDDefine
+{
+    /// <summary>
+    /// A weapon's attribute; each has its own attribute stones (sprite "ui_attributestone" + (value + 1)).
+    /// </summary>
+    public enum AttributeType
+    {
+        Fire = 0,
+        Water,
+        Wind,
+        Earth,
+    }
+}

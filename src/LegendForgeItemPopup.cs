@@ -155,12 +155,13 @@ public class LegendForgeItemPopup : HDPopup.PopupBase
 	}
 
 	/// <summary>
-	/// Fills the popup for forge entry Index. The stone label and the sprite names read
-	/// mWeaponInfo, so that field must already hold a weapon when this runs.
+	/// Fills the popup for forge entry Index. mWeaponInfo is assigned first, since the stone label
+	/// and the sprite names read it.
 	/// </summary>
 	public void Setting(int Index)
 	{
 		mObjectIndex = Index;
+		mWeaponInfo = DataManager.instance.mWeaponData.GetWeaponInfo(DataManager.instance.mLegendForgeInfoList[mObjectIndex].nWeaponIndex);
 		mGoldLabel.text = string.Format(Common.numberFormat, DM.sRebirthPoint64.Value);
 		mInventoryGold = DM.sGold.Value;
 		mJewelLabel.text = string.Format(Common.numberFormat, DM.getAttributeGoods(AttributeGoodsType.Stone, mWeaponInfo.mAttributeType));
@@ -168,7 +169,6 @@ public class LegendForgeItemPopup : HDPopup.PopupBase
 		mLegendForgeObject.ObjectInit(Index);
 		mLegendForgeData = DataManager.instance.mLegendForgeData.GetData(Index);
 		mLegendForgeData = DataManager.instance.mLegendForgeData.GetData(Index);
-		mWeaponInfo = DataManager.instance.mWeaponData.GetWeaponInfo(DataManager.instance.mLegendForgeInfoList[mObjectIndex].nWeaponIndex);
 		mNameLabel.text = TextManager.instance.GetText(mWeaponInfo.mName);
 		switch (mWeaponInfo.mGrade)
 		{
