@@ -23,13 +23,15 @@ namespace Game.Tests
         static Harness()
         {
             Player.Host.Register();
-            AppDomain.CurrentDomain.ProcessExit += delegate
+        }
+
+        public static void StopServers()
+        {
+            foreach (ServerProcess server in Servers.Values)
             {
-                foreach (ServerProcess server in Servers.Values)
-                {
-                    server.Dispose();
-                }
-            };
+                server.Dispose();
+            }
+            Servers.Clear();
         }
 
         /// <summary>The servers' stand-in started with these options (e.g. "--sign-result", "-10").</summary>
@@ -57,6 +59,8 @@ namespace Game.Tests
             }
             Environment.SetEnvironmentVariable("UNITY_DATA_PATH", data);
             Environment.SetEnvironmentVariable("WWW_SERVER", server != null ? server.Url : "http://127.0.0.1:" + FreePort());
+            AdsStandIn.Reset();
+            UnityEngine.Purchasing.StoreStandIn.Reset();
             Player.Host.Start();
             return data;
         }
@@ -94,6 +98,19 @@ namespace Game.Tests
         }
     }
 
+    /// <summary>Every test class is in this collection, so the servers stop when the tests end.</summary>
+    [CollectionDefinition("Game")]
+    public sealed class GameCollection : ICollectionFixture<GameCollection.Servers>
+    {
+        public sealed class Servers : IDisposable
+        {
+            public void Dispose()
+            {
+                Harness.StopServers();
+            }
+        }
+    }
+
     /// <summary>The servers' stand-in as a child process on a free loopback port.</summary>
     public sealed class ServerProcess : IDisposable
     {
@@ -119,23 +136,45 @@ namespace Game.Tests
                 info.ArgumentList.Add(option);
             }
             process = Process.Start(info);
-            string first = process.StandardOutput.ReadLine();
-            Assert.Contains("listening", first);
-            process.OutputDataReceived += (sender, e) => { lock (log) { log.AppendLine(e.Data); } };
-            process.BeginOutputReadLine();
+            // A thread of its own, so the thread pool's load never delays what the stand-in printed.
+            new System.Threading.Thread(() =>
+            {
+                string line;
+                while ((line = process.StandardOutput.ReadLine()) != null)
+                {
+                    lock (log)
+                    {
+                        log.AppendLine(line);
+                    }
+                }
+            }) { IsBackground = true }.Start();
+            Assert.True(WaitFor("listening"), "the servers' stand-in did not start");
         }
 
-        /// <summary>What the stand-in printed of the requests it got so far.</summary>
+        /// <summary>What the stand-in printed of the requests it got so far (its output lags a little).</summary>
         public string Log
         {
             get
             {
-                System.Threading.Thread.Sleep(100);
+                System.Threading.Thread.Sleep(200);
                 lock (log)
                 {
                     return log.ToString();
                 }
             }
+        }
+
+        /// <summary>Waits up to five seconds for the stand-in to print <paramref name="text"/>.</summary>
+        public bool WaitFor(string text)
+        {
+            for (int i = 0; i < 25; i++)
+            {
+                if (Log.Contains(text))
+                {
+                    return true;
+                }
+            }
+            return false;
         }
 
         public void Dispose()

@@ -2,6 +2,7 @@ using Xunit;
 
 namespace Game.Tests
 {
+    [Collection("Game")]
     public class SmokeTests
     {
         [Fact]
@@ -11,7 +12,7 @@ namespace Game.Tests
             Harness.Start(server);
             string screen = Harness.Run("wait 3", "show");
             Assert.Contains("[TitleButton]", screen);
-            Assert.Contains("sign", server.Log);
+            Assert.True(server.WaitFor("/v1/sign/"));
         }
     }
 }
