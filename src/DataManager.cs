@@ -162,7 +162,7 @@ public partial class DataManager : MonoBehaviour
     {
         foreach (FieldInfo field in typeof(DataManager).GetFields(BindingFlags.Instance | BindingFlags.Public | BindingFlags.DeclaredOnly))
         {
-            if (!field.IsNotSerialized && !typeof(UnityEngine.Object).IsAssignableFrom(field.FieldType))
+            if (!field.IsDefined(typeof(NonSerializedAttribute), false) && !typeof(UnityEngine.Object).IsAssignableFrom(field.FieldType))
             {
                 yield return field;
             }

@@ -121,6 +121,17 @@ namespace HDDefine
         Global,
     }
 
+    /// <summary>
+    /// A weapon's attribute; each has its own attribute stones (sprite "ui_attributestone" + (value + 1)).
+    /// </summary>
+    public enum AttributeType
+    {
+        Fire = 0,
+        Water,
+        Wind,
+        Earth,
+    }
+
     public enum LegendForgeOpenType
     {
         None = 0,
@@ -159,17 +170,3 @@ namespace HDDefine
 namespace HDR { }
 namespace HDL { }
 namespace HDK { }
-
-namespace HDDefine
-{
-    /// <summary>
-    /// A weapon's attribute; each has its own attribute stones (sprite "ui_attributestone" + (value + 1)).
-    /// </summary>
-    public enum AttributeType
-    {
-        Fire = 0,
-        Water,
-        Wind,
-        Earth,
-    }
-}

@@ -1,3 +1,4 @@
+// Plain stand-in for the device plug-in and the push service: the locale's country and a token it makes.
 using System;
 using System.Collections;
 using System.Globalization;

@@ -1,3 +1,4 @@
+// Plain stand-in for the platform's sign-in service: every attempt ends, signed in, a frame later.
 using System.Collections;
 using UnityEngine;
 

@@ -1,3 +1,4 @@
+// Plain stand-in for the native logger: its state line names the platform and the OS.
 using UnityEngine;
 
 /// <summary>
