@@ -60,6 +60,7 @@ public class UIPanel : MonoBehaviour
     }
 }
 
+/// <summary>Nothing is drawn, so there are no bounds or spring to update; ResetPosition scrolls back to the top.</summary>
 public class UIScrollView : MonoBehaviour
 {
     public void UpdateBounds()
@@ -72,6 +73,7 @@ public class UIScrollView : MonoBehaviour
 
     public void ResetPosition()
     {
+        transform.localPosition = Vector3.zero;
     }
 }
 

@@ -14,6 +14,7 @@ public class UIWidget : MonoBehaviour
         set { color.a = value; }
     }
 
+    /// <summary>Asks for a redraw; the stand-in draws nothing.</summary>
     public void MarkAsChanged()
     {
     }
