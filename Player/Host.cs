@@ -15,7 +15,7 @@ namespace Player
     /// </summary>
     public static class Host
     {
-        /// <summary>Prefab array lengths, where a popup's prefab sizes its arrays.</summary>
+        /// <summary>Prefab array lengths, where a popup's prefab sizes the arrays of a class it holds.</summary>
         private static readonly Dictionary<string, int> ArrayLengths = new Dictionary<string, int>
         {
             { "OfferwallPopup2", 2 },
@@ -23,6 +23,7 @@ namespace Player
             { "LegendForgePopup", 7 },
             { "LegendForgeItemPopup", 5 },
             { "RebirthHousePopup", 5 },
+            { "LegendItemCell", 4 },
         };
 
         public static void Register()
@@ -56,8 +57,16 @@ namespace Player
             {
                 string name = path.Substring(popupPath.Length);
                 Type popup = typeof(TitleScript).Assembly.GetType(name);
-                int length;
-                return popup == null ? null : Placeholder.Prefab(name, popup, ArrayLengths.TryGetValue(name, out length) ? length : 1);
+                if (popup == null)
+                {
+                    return null;
+                }
+                GameObject prefab = Placeholder.Prefab(name, popup, type =>
+                {
+                    int length;
+                    return ArrayLengths.TryGetValue(type.Name, out length) ? length : 1;
+                });
+                return prefab;
             }
             switch (path)
             {

@@ -1,10 +1,12 @@
+using HDTextLanguage;
 using UnityEngine;
 
 /// <summary>
-/// The weapon picture of a legend forge entry, and what the player taps to open it: it keeps the
-/// entry index (-1 for none) that LegendForgePopup.SelectItem reads.
+/// A legend forge entry as the list and the detail show it (its number and weapon), and what the
+/// player taps to open it: it keeps the entry index (-1 for none) that LegendForgePopup.SelectItem
+/// reads, and takes the entry's number in its name.
 /// </summary>
-[RequireComponent(typeof(UISprite))]
+[RequireComponent(typeof(HDLabel))]
 public class LegendForgeObject : MonoBehaviour
 {
     public int mObjectIndex = -1;
@@ -12,11 +14,14 @@ public class LegendForgeObject : MonoBehaviour
     public void ObjectInit(int index)
     {
         mObjectIndex = index;
-        UISprite icon = GetComponent<UISprite>();
-        icon.enabled = index != -1;
+        name = "LegendForgeObject" + (index + 1);
+        string text = string.Empty;
         if (index != -1)
         {
-            icon.spriteName = "weapon_" + DataManager.instance.mLegendForgeInfoList[index].nWeaponIndex;
+            DataManager DM = DataManager.instance;
+            WeaponInfo info = DM.mWeaponData.GetWeaponInfo(DM.mLegendForgeInfoList[index].nWeaponIndex);
+            text = string.Format("No.{0} {1}", index + 1, TextManager.instance.GetText(info.mName));
         }
+        GetComponent<HDLabel>().text = text;
     }
 }

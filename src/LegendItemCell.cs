@@ -1,22 +1,13 @@
-using HDTextLanguage;
 using UnityEngine;
 
 /// <summary>
-/// One of the seven recycled rows of the legend forge list: shows a forge entry's number, weapon,
-/// grade and costs. The row is also the entry's LegendForgeObject, the thing the player taps.
+/// One of the seven recycled rows of the legend forge list: four forge entries side by side, each
+/// a LegendForgeObject that the player taps.
 /// </summary>
-[RequireComponent(typeof(UIWidget), typeof(LegendForgeObject))]
+[RequireComponent(typeof(UIWidget))]
 public class LegendItemCell : MonoBehaviour
 {
-    public HDLabel mNameLabel;
-
-    public HDLabel mGradeLabel;
-
-    public HDLabel mCostLabel;
-
-    public HDLabel mStoneLabel;
-
-    private int mIndex = -1;
+    public LegendForgeObject[] vLegendForgeObject;
 
     public Transform CellTrans
     {
@@ -24,32 +15,23 @@ public class LegendItemCell : MonoBehaviour
     }
 
     /// <summary>
-    /// Shows forge entry index; -1, or an index past the table's end, leaves the row empty.
+    /// Shows entries 4 * row to 4 * row + 3; those past the table's end are left empty (-1).
     /// </summary>
-    public void Init(int index)
+    public void Init(int row)
     {
-        mIndex = index >= 0 && index < DataManager.instance.mLegendForgeData.GetCount() ? index : -1;
-        GetComponent<LegendForgeObject>().ObjectInit(mIndex);
-        Refresh();
+        int count = DataManager.instance.mLegendForgeData.GetCount();
+        for (int i = 0; i < vLegendForgeObject.Length; i++)
+        {
+            int index = row * vLegendForgeObject.Length + i;
+            vLegendForgeObject[i].ObjectInit(index >= 0 && index < count ? index : -1);
+        }
     }
 
     public void Refresh()
     {
-        HDLabel[] labels = { mNameLabel, mGradeLabel, mCostLabel, mStoneLabel };
-        foreach (HDLabel label in labels)
+        foreach (LegendForgeObject item in vLegendForgeObject)
         {
-            label.gameObject.SetActive(mIndex != -1);
+            item.ObjectInit(item.mObjectIndex);
         }
-        if (mIndex == -1)
-        {
-            return;
-        }
-        DataManager DM = DataManager.instance;
-        LegendForgeData data = DM.mLegendForgeData.GetData(mIndex);
-        WeaponInfo info = DM.mWeaponData.GetWeaponInfo(DM.mLegendForgeInfoList[mIndex].nWeaponIndex);
-        mNameLabel.text = string.Format("No.{0} {1}", mIndex + 1, TextManager.instance.GetText(info.mName));
-        mGradeLabel.text = info.mGrade.ToString();
-        mCostLabel.text = string.Format(Common.numberFormat, data.nCost.Value);
-        mStoneLabel.text = string.Format(Common.numberFormat, data.nNeedAttributeStone);
     }
 }

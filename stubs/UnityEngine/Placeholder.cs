@@ -12,8 +12,8 @@ public static class Placeholder
     private const BindingFlags InstanceFields =
         BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.DeclaredOnly;
 
-    /// <summary>With a "BackgroundPanel" child, filled before Awake; a null array gets arrayLength elements.</summary>
-    public static GameObject Build(string name, Type componentType, int arrayLength = 1)
+    /// <summary>With a "BackgroundPanel" child, filled before Awake; a null array gets arrayLength(the type that holds it) elements, else 1.</summary>
+    public static GameObject Build(string name, Type componentType, Func<Type, int> arrayLength = null)
     {
         return Make(name, new[] { componentType }, arrayLength, true, false);
     }
@@ -21,21 +21,21 @@ public static class Placeholder
     /// <summary>A live object carrying the given components (no BackgroundPanel), fields filled.</summary>
     public static GameObject Build(string name, params Type[] components)
     {
-        return Make(name, components, 1, false, false);
+        return Make(name, components, null, false, false);
     }
 
     /// <summary>As Build, made as a prefab asset: not in the scene, never awakened; Instantiate makes live copies.</summary>
-    public static GameObject Prefab(string name, Type componentType, int arrayLength = 1)
+    public static GameObject Prefab(string name, Type componentType, Func<Type, int> arrayLength = null)
     {
         return Make(name, new[] { componentType }, arrayLength, true, true);
     }
 
     public static GameObject Prefab(string name, params Type[] components)
     {
-        return Make(name, components, 1, false, true);
+        return Make(name, components, null, false, true);
     }
 
-    private static GameObject Make(string name, Type[] components, int arrayLength, bool backgroundPanel, bool asset)
+    private static GameObject Make(string name, Type[] components, Func<Type, int> arrayLength, bool backgroundPanel, bool asset)
     {
         bool wasBuildingAsset = Engine.buildingAsset;
         Engine.buildingAsset = asset;
@@ -77,7 +77,7 @@ public static class Placeholder
         return child;
     }
 
-    private static void Fill(Component component, int arrayLength, int depth, HashSet<Type> chain)
+    private static void Fill(Component component, Func<Type, int> arrayLength, int depth, HashSet<Type> chain)
     {
         GameObject owner = component.gameObjectValue;
         for (Type type = component.GetType(); type != null && !Cloner.IsEngineBase(type); type = type.BaseType)
@@ -105,7 +105,7 @@ public static class Placeholder
                     Array array = (Array)field.GetValue(component);
                     if (array == null)
                     {
-                        array = Array.CreateInstance(fieldType.GetElementType(), Math.Max(0, arrayLength));
+                        array = Array.CreateInstance(fieldType.GetElementType(), arrayLength == null ? 1 : Math.Max(0, arrayLength(component.GetType())));
                         field.SetValue(component, array);
                     }
                     for (int i = 0; i < array.Length; i++)
@@ -129,7 +129,7 @@ public static class Placeholder
         return type == typeof(GameObject) || typeof(Component).IsAssignableFrom(type);
     }
 
-    private static Object MakeReference(GameObject owner, string name, Type type, int arrayLength, int depth, HashSet<Type> chain)
+    private static Object MakeReference(GameObject owner, string name, Type type, Func<Type, int> arrayLength, int depth, HashSet<Type> chain)
     {
         if (type.IsAbstract)
         {

@@ -31,17 +31,17 @@ namespace Game.Tests
             return Harness.Popup<LegendForgePopup>();
         }
 
-        private static LegendForgeItemPopup OpenEntry(int cell, string save = Save)
+        private static LegendForgeItemPopup OpenEntry(int entry, string save = Save)
         {
             OpenForge(Harness.Server(), save);
-            Harness.Run("tap LegendForgePopup SelectItem vLegendItemCell" + cell, "wait 0.5");
+            Harness.Run("tap LegendForgePopup SelectItem LegendForgeObject" + (entry + 1), "wait 0.5");
             return Harness.Popup<LegendForgeItemPopup>();
         }
 
-        /// <summary>The entry number each of the seven cells shows, "-" for a hidden one.</summary>
-        private static string Cells(LegendForgePopup popup)
+        /// <summary>The entry number the first of each row's four shows.</summary>
+        private static string Rows(LegendForgePopup popup)
         {
-            return string.Join(",", popup.vLegendItemCell.Select(c => c.mNameLabel.gameObject.activeSelf ? c.mNameLabel.text.Split(' ')[0].Substring(3) : "-"));
+            return string.Join(",", popup.vLegendItemCell.Select(c => c.vLegendForgeObject[0].GetComponent<HDLabel>().text.Split(' ')[0].Substring(3)));
         }
 
         private static void DragTo(LegendForgePopup popup, float y)
@@ -51,24 +51,32 @@ namespace Game.Tests
         }
 
         [Fact]
-        public void ListShowsSevenEntriesRecyclesOnDragAndFollowsCurrencies()
+        public void ListShowsSevenRowsOfFourRecyclesOnDragAndFollowsCurrencies()
         {
             LegendForgePopup popup = OpenForge(Harness.Server());
             float h = popup.LegendForgeGrid.cellHeight;
-            Assert.Equal("1,2,3,4,5,6,7", Cells(popup));
+            Assert.Equal("1,5,9,13,17,21,25", Rows(popup));
+            Assert.Contains("LegendForgeObject28: No.28 ", Harness.Run("show"));
             Assert.Equal("100,000", popup.GoldLabel.text);
 
-            // Past row 2 by half a row: the top cell moves seven rows down with entry 8.
+            // Past row 2 by half a row: the top row moves seven rows down with entries 29 to 32.
             float top = popup.vLegendItemCell[0].CellTrans.localPosition.y;
             DragTo(popup, 2.5f * h);
-            Assert.Equal("8,2,3,4,5,6,7", Cells(popup));
+            Assert.Equal("29,5,9,13,17,21,25", Rows(popup));
             Assert.Equal(top - 7f * h, popup.vLegendItemCell[0].CellTrans.localPosition.y, 2);
 
-            // 41 entries give (41 - 1) / 4 - 4 = 6 as the last row counter: four cells recycle at most.
+            // 41 entries give (41 - 1) / 4 - 4 = 6 as the last row counter: the last row holds
+            // entry 41 and three empty slots, and entry 41 opens.
             DragTo(popup, 100f * h);
-            Assert.Equal("8,9,10,11,5,6,7", Cells(popup));
+            Assert.Equal("29,33,37,41,17,21,25", Rows(popup));
+            string screen = Harness.Run("show");
+            Assert.Contains("LegendForgeObject41: No.41 ", screen);
+            Assert.Equal(3, screen.Split("LegendForgeObject0: \n").Length - 1);
+            Harness.Run("tap LegendForgePopup SelectItem LegendForgeObject41", "wait 0.5");
+            Assert.Equal(40, Harness.Popup<LegendForgeItemPopup>().mLegendForgeObject.mObjectIndex);
+            Harness.Run("tap LegendForgeItemPopup ClosePopup");
             DragTo(popup, 0f);
-            Assert.Equal("1,2,3,4,5,6,7", Cells(popup));
+            Assert.Equal("1,5,9,13,17,21,25", Rows(popup));
             Assert.Equal(top, popup.vLegendItemCell[0].CellTrans.localPosition.y, 2);
 
             DM.sCash.Value = 1234;
@@ -76,11 +84,6 @@ namespace Game.Tests
             Harness.Run("wait 0.1");
             Assert.Equal("1,234", popup.CashLabel.text);
             Assert.Equal("5", popup.GoldLabel.text);
-
-            // An index past the table's end hides the cell's content.
-            popup.vLegendItemCell[6].Init(41);
-            Assert.Equal("1,2,3,4,5,6,-", Cells(popup));
-            Assert.Equal(-1, popup.vLegendItemCell[6].GetComponent<LegendForgeObject>().mObjectIndex);
         }
 
         [Fact]
@@ -132,9 +135,9 @@ namespace Game.Tests
         [InlineData(2, Save, "|R:Own No.2 Tide Sword: 0/1||W:Reinforce No.1 Ember Sword to +5 (now +5)|")]
         // Entry 4: three lines in labels 0, 2 and 4.
         [InlineData(3, Save, "R:Own No.3 Gale Sword: 0/1||R:Reinforce No.2 Tide Sword to +5 (now +0)||R:Own No.1 Ember Sword: 1/2")]
-        public void LockLinesFollowConditionCheckAndCount(int cell, string save, string lines)
+        public void LockLinesFollowConditionCheckAndCount(int entry, string save, string lines)
         {
-            LegendForgeItemPopup popup = OpenEntry(cell, save);
+            LegendForgeItemPopup popup = OpenEntry(entry, save);
             Assert.Equal(lines != string.Empty, popup.mBuyLockObject.activeSelf);
             if (lines != string.Empty)
             {
@@ -152,7 +155,7 @@ namespace Game.Tests
             Harness.Run("tap LegendForgeItemPopup ClickBuyButton", "wait 0.5");
             Assert.Equal(2, DM.mInventoryList.Count);
 
-            Harness.Run("tap LegendForgeItemPopup ClosePopup", "tap CombinationResultPopup ClosePopup", "tap LegendForgePopup SelectItem vLegendItemCell2", "wait 0.5");
+            Harness.Run("tap LegendForgeItemPopup ClosePopup", "tap CombinationResultPopup ClosePopup", "tap LegendForgePopup SelectItem LegendForgeObject3", "wait 0.5");
             long lab = DM.vBuildingExpList[(int)HDDefine.BuildingType.LegendLab];
             string screen = Harness.Run("tap LegendForgeItemPopup ClickBuyButton", "wait 0.5", "show");
             Assert.Contains("NameLabel: Gale Sword", screen);
@@ -206,7 +209,7 @@ namespace Game.Tests
         public void BuyingAnswerOtherThanSuccessShowsItsPopup(string result, string shown)
         {
             OpenForge(result != null ? Harness.Server("--action-result", result) : Harness.Server());
-            Harness.Run("tap LegendForgePopup SelectItem vLegendItemCell0", "wait 0.5");
+            Harness.Run("tap LegendForgePopup SelectItem LegendForgeObject1", "wait 0.5");
             if (result == null)
             {
                 Environment.SetEnvironmentVariable("WWW_SERVER", "http://127.0.0.1:" + Harness.FreePort());
