@@ -3,6 +3,7 @@ using System;
 using System.Collections.Generic;
 using System.Globalization;
 using System.Linq;
+using System.Reflection;
 using System.Text;
 using UnityEngine;
 using Object = UnityEngine.Object;
@@ -66,6 +67,7 @@ namespace Player
                     int length;
                     return ArrayLengths.TryGetValue(type.Name, out length) ? length : 1;
                 });
+                WireCloseButton(prefab.GetComponent<HDPopup.PopupBase>());
                 return prefab;
             }
             switch (path)
@@ -76,6 +78,18 @@ namespace Player
                     return Placeholder.Prefab("SwordGloryAura");
             }
             return null;
+        }
+
+        /// <summary>The prefab's own wiring: a CloseButton runs the popup's DeleteMethod where it has one, else ClosePopup.</summary>
+        private static void WireCloseButton(HDPopup.PopupBase popup)
+        {
+            FieldInfo field = popup.GetType().GetField("CloseButton");
+            HDButton button = field != null ? field.GetValue(popup) as HDButton : null;
+            if (button != null)
+            {
+                bool delete = popup.GetType().GetMethod("DeleteMethod", BindingFlags.Instance | BindingFlags.NonPublic) != null;
+                button.GetComponent<UIButton>().onClick.Add(new EventDelegate(popup, delete ? "DeleteMethod" : "ClosePopup"));
+            }
         }
 
         /// <summary>Runs one command line and one frame after it; returns what it printed.</summary>

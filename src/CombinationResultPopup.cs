@@ -34,7 +34,6 @@ public class CombinationResultPopup : HDPopup.PopupBase
         if (CloseButton != null)
         {
             CloseButton.NoButtonFlag = true;
-            EventDelegate.Add(CloseButton.GetComponent<UIButton>().onClick, ClosePopup);
         }
     }
 

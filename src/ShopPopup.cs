@@ -26,7 +26,6 @@ public class ShopPopup : HDPopup.PopupBase
         DeleteDelegate = ClosePopup;
 
         CloseButton.NoButtonFlag = true;
-        EventDelegate.Add(CloseButton.GetComponent<UIButton>().onClick, ClosePopup);
     }
 
     public void Setting()

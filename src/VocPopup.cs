@@ -22,7 +22,6 @@ public class VocPopup : HDPopup.PopupBase
         CommentLabel.SetText(HDTextLanguage.TextManager.instance.GetText("VocCommentText"));
         CloseButton.NoButtonFlag = true;
         EventDelegate.Add(SendButton.GetComponent<UIButton>().onClick, ClickSend);
-        EventDelegate.Add(CloseButton.GetComponent<UIButton>().onClick, ClosePopup);
     }
 
     protected override void StartPopup()
