@@ -159,11 +159,16 @@ namespace Player
                 return "touch blocked\n";
             }
             string[] rest = words.Length > 2 ? words[2].Split(new[] { ' ' }, 2, StringSplitOptions.RemoveEmptyEntries) : new string[0];
-            return WithObject(words[1], go =>
+            string refused = null;
+            string found = WithObject(words[1], go =>
             {
                 if (rest.Length == 0)
                 {
                     go.GetComponent<UIButton>().Click();
+                }
+                else if (!Wired(go, rest[0]))
+                {
+                    refused = "tap: " + rest[0] + " is no public method of a popup or the GameManager on " + words[1] + "\n";
                 }
                 else if (rest.Length == 1)
                 {
@@ -179,6 +184,18 @@ namespace Player
                     go.SendMessage(rest[0], arg);
                 }
             });
+            return refused ?? found;
+        }
+
+        /// <summary>What a button can be wired to: a public method of the object's popup or GameManager, not the engine's.</summary>
+        private static bool Wired(GameObject go, string method)
+        {
+            MonoBehaviour target = go.GetComponent<HDPopup.PopupBase>();
+            if (target == null)
+            {
+                target = go.GetComponent<GameManager>();
+            }
+            return target != null && target.GetType().GetMethods().Any(m => m.Name == method && !m.DeclaringType.IsAssignableFrom(typeof(MonoBehaviour)));
         }
 
         /// <summary>Each active object with a label, and each active button, as the screen shows them.</summary>
