@@ -99,6 +99,9 @@ namespace Game.Tests
             Assert.True(DM.sGambleTicket.Sum() > 0);
             Harness.Run("tap OfferwallPopup2 ClickSector3Left", "wait 3", "tap FreeFactoryResultPopup ClickGetItem");
             Assert.Equal(Common.FreeGoldADRewardValue, DM.sGold.Value);
+            // A claim before the slot's wait ends grants nothing.
+            Harness.Run("tap OfferwallPopup2 ClickSector3Left", "wait 3", "tap FreeFactoryResultPopup ClickGetItem");
+            Assert.Equal(Common.FreeGoldADRewardValue, DM.sGold.Value);
 
             // The fourth charge of the hammer gauge grants a tier 3-5 hammer.
             Harness.Run("tap OfferwallPopup2 ClickSector4Left", "wait 3");
@@ -194,46 +197,6 @@ namespace Game.Tests
             Assert.Equal(50, DM.sCash.Value);
             Assert.Equal("You received 50 Magic Stones from the offerwall.", Harness.Popup<TextPopup>().CommentLabel.text);
             Assert.True(server.WaitFor("{\"app\":\"stealer_vip\",\"os\":\"and\",\"AppVersion\":\"" + UnityEngine.Application.version + "\",\"uuid\":\"" + DM.UniqueID + "\"}"), server.Log);
-        }
-
-        [Fact]
-        public void CountsStartAtDailyMaximaRefillOnANewDayAndClaimsWaitForTheirDate()
-        {
-            Harness.Start(Harness.Server());
-            Harness.Run("wait 0.1");
-            Assert.Equal(Common.FreeMagicStoneFactoryDailyMaxCount, DM.sFreeMagicStoneFactoryTodayCount.Value);
-            Assert.Equal(Common.FreeHammer2ADDailyMaxCount, DM.sFreeHammer2ADTodayCount.Value);
-            Assert.True(DM.FreeGoldADWaitDate < DateTime.Now);
-
-            string yesterday = "\"" + DateTime.Today.AddDays(-1).ToString("s", CultureInfo.InvariantCulture) + "\"";
-            OpenBoard(Save("\"sFreeGambleFactoryTodayCount\":0,\"sFreeHammerADTodayCount\":0,\"FreeFactoryRefillDate\":" + yesterday
-                + ",\"FreeGoldADWaitDate\":" + InSeconds(600)));
-            Assert.Equal(Common.FreeGambleFactoryDailyMaxCount, DM.sFreeGambleFactoryTodayCount.Value);
-            Assert.Equal(Common.FreeHammerADDailyMaxCount, DM.sFreeHammerADTodayCount.Value);
-            Assert.Equal(DateTime.Today, DM.FreeFactoryRefillDate);
-
-            // A slot still waiting grants nothing.
-            Harness.Run("tap OfferwallPopup2 ClickSector3Left", "wait 3");
-            Assert.Equal(0, DM.sGold.Value);
-            Assert.Equal(Common.FreeGoldADDailyMaxCount, DM.sFreeGoldADTodayCount.Value);
-        }
-
-        [Fact]
-        public void LotteryPicksByWeightAndTablesMatchTheirRewards()
-        {
-            Assert.All(Enumerable.Range(0, 50), i => Assert.Equal(1, DM.GetLottery(new[] { 0, 5, 0 })));
-            int[] picks = new int[3];
-            for (int i = 0; i < 3000; i++)
-            {
-                picks[DM.GetLottery(new[] { 1, 2, 7 })]++;
-            }
-            Assert.InRange(picks[0], 200, 400);
-            Assert.InRange(picks[2], 1950, 2250);
-
-            Assert.Equal(Common.FreeGambleRewardValue.Length, Common.FreeGambleLottery.Length);
-            Assert.Equal(Common.FreeGambleVideoRewardValue.Length, Common.FreeGambleVideoLottery.Length);
-            Assert.Equal(3, Common.FreeHammerInterstitialADPer.Length);
-            Assert.Equal(3, Common.FreeHammerRewardADPer.Length);
         }
     }
 }

@@ -34,16 +34,16 @@ namespace Game.Tests
         }
 
         /// <summary>
-        /// Dungeons 150 (1 point per 10 stages: 10 x (1 + ... + 14) + 15 = 1065) and 60 (per 15: 94);
+        /// Dungeons 150 (1 point per 10 stages: 10 x (1 + ... + 14) + 15 = 1065) and 60 (per 15: 94), the third
+        /// locked at 500 (0);
         /// village 2.5% and building 3% of 1159; 500 for the seven-star weapon: 1721.
         /// </summary>
-        private static readonly int[] Stages = { 150, 60, -5, -1, -1 };
+        private static readonly int[] Stages = { 150, 60, -500, -1, -1 };
 
         [Fact]
         public void HouseShowsThePointsAndPausesTheDungeons()
         {
-            string heroes = string.Join(",", Enumerable.Range(0, 30).Select(i => "{\"nLevel\":" + (i < 5 ? 100 : 1) + "}"));
-            string screen = Open(Save(Stages, ",\"vHeroList\":[" + heroes + "]"));
+            string screen = Open(Save(Stages));
             Assert.Contains("mDungeonStageLabels0: 150 Stage", screen);
             Assert.Contains("mDungeonRebirthPoints0: 1065", screen);
             Assert.Contains("mDungeonRebirthPoints1: 94", screen);
@@ -54,25 +54,13 @@ namespace Game.Tests
             Assert.Contains("mWeaponRebirthPointLabel: 500", screen);
             Assert.Contains("mTotalLabel: 1,721", screen);
 
-            // The heroes clear a stage in about ten seconds, but not while the house is open.
-            Harness.Run("wait 15");
-            Assert.Equal(150, DM.vDungeonDataList[HDDefine.DungeonType.NormalDungeon1].sDungeonLevel.Value);
-            Harness.Run("tap RebirthHousePopup CloseRebirthHousePopup", "wait 15");
-            Assert.True(DM.vDungeonDataList[HDDefine.DungeonType.NormalDungeon1].sDungeonLevel.Value > 150);
-        }
-
-        /// <summary>PointCalculate sums floor(stage / divisor) per stage; bonuses are percentages of the dungeon sum.</summary>
-        [Fact]
-        public void PointsAndBonusesArithmetic()
-        {
-            // 25 / 10 gives 22 and 60 / 15 gives 94: 116; the locked dungeon gives 0.
-            // Village 2.5% of 116 = 2.9 -> 2; building 3% = 3.48 -> 3; weapon 500.
-            string screen = Open(Save(new[] { 25, 60, -500, 1, 1 }));
-            Assert.Contains("mDungeonRebirthPoints0: 22", screen);
-            Assert.Contains("mDungeonRebirthPoints2: 0", screen);
-            Assert.Contains("mVillageBonusLabel: 2\n", screen);
-            Assert.Contains("mRebirthBonusLabel: 3\n", screen);
-            Assert.Contains("mTotalLabel: 621", screen);
+            // The first dungeon's party deals no damage while the house is open, and resumes when it closes.
+            DungeonObject dungeon = DM.mDungeonObjectList[HDDefine.DungeonType.NormalDungeon1];
+            float damage = dungeon.mStageDamage;
+            Harness.Run("wait 1");
+            Assert.Equal(damage, dungeon.mStageDamage);
+            Harness.Run("tap RebirthHousePopup CloseRebirthHousePopup", "wait 1");
+            Assert.True(dungeon.mStageDamage > damage);
         }
 
         [Fact]

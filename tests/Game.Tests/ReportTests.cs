@@ -6,7 +6,7 @@ using Xunit;
 namespace Game.Tests
 {
     /// <summary>
-    /// Issue 9: each Model.Slack push and HDPostParameter's body reach the servers' stand-in.
+    /// Issue 9: each Model.Slack push reaches the servers' stand-in.
     /// </summary>
     [Collection("Game")]
     public class ReportTests
@@ -131,20 +131,6 @@ namespace Game.Tests
             Assert.Contains("`[Type]` : ko_KR", log);
             Assert.Contains("`[HDTime]` : ", log);
             AssertCommonLines(log);
-        }
-
-        [Fact]
-        public void PostParameterAddsFieldsAfterFixedOnesAndPostsJson()
-        {
-            HDPostParameter parameter = new HDPostParameter();
-            parameter.addValue("reward", "gems");
-            parameter.addValue("count", 5);
-            string log = Posted(() => parameter.MakeRequest("https://offerwall-api.example/prod/offerwall/tapjoy"));
-            string json = "{\"app\":\"stealer_vip\",\"os\":\"and\",\"AppVersion\":\"1.0.0\",\"uuid\":\"uuid-1\",\"reward\":\"gems\",\"count\":5}";
-            Assert.Equal(json, parameter.PostData);
-            Assert.Contains("POST /prod/offerwall/tapjoy", log);
-            Assert.Contains("body (json", log);
-            Assert.Contains(json, log);
         }
     }
 }

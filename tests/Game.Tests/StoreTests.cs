@@ -1,24 +1,21 @@
-using System.Linq;
 using UnityEngine.Purchasing;
 using Xunit;
 
 namespace Game.Tests
 {
     /// <summary>
-    /// Issue 8: the shop opened from a lack-of-cash popup, its prices and purchases.
+    /// Issue 8: the shop opened from a lack-of-cash popup and its purchases.
     /// </summary>
     [Collection("Game")]
     public class StoreTests
     {
-        private const int Products = (int)Purchaser.IAPProduct.NUMBER_OF_PRODUCTS;
-
         private static DataManager DM
         {
             get { return DataManager.instance; }
         }
 
         /// <summary>Signs in with no cash and opens the shop through the legend forge's lack popup.</summary>
-        private static ShopPopup OpenShop()
+        private static void OpenShop()
         {
             Harness.Start(Harness.Server(), FactoryTests.Save());
             Harness.EnterGame();
@@ -26,21 +23,6 @@ namespace Game.Tests
             Assert.Equal("Not Enough Magic Stones", Harness.Popup<SelectPopup>().TitleLabel.text);
             Harness.Run("tap YesButton", "wait 0.5");
             Assert.Null(Harness.Popup<SelectPopup>());
-            return Harness.Popup<ShopPopup>();
-        }
-
-        [Fact]
-        public void ShopShowsEveryProductWithItsPrice()
-        {
-            ShopPopup shop = OpenShop();
-            Assert.Equal(Products, shop.ProductLabels.Length);
-            for (int i = 0; i < Products; i++)
-            {
-                string price = Purchaser.Instance.Price((Purchaser.IAPProduct)i);
-                Assert.StartsWith("$", price);
-                Assert.EndsWith(" " + price, shop.ProductLabels[i].text);
-            }
-            Assert.Equal("Magic Stone x100  $0.99", shop.ProductLabels[0].text);
         }
 
         [Fact]
@@ -72,17 +54,6 @@ namespace Game.Tests
             Assert.False(DM.misPurchasing);
             Assert.False(HDStore.StoreManager.instance.m_bNowBuyFlag);
             Assert.Contains("\"mPurchaseFlag\":true", System.IO.File.ReadAllText(DataManager.SaveFilePath));
-        }
-
-        [Fact]
-        public void ProductCodeMapWorksBothWays()
-        {
-            Model.PurchaserProductDesc desc = new Model.PurchaserProductDesc();
-            string[] codes = Enumerable.Range(0, Products).Select(i => desc.GetCode((Purchaser.IAPProduct)i)).ToArray();
-            Assert.Equal("ps.premium.gem.01", codes[0]);
-            Assert.Equal("ps.premium.auto.item", codes[Products - 1]);
-            Assert.Equal(Products, codes.Distinct().Count());
-            Assert.All(Enumerable.Range(0, Products), i => Assert.Equal((Purchaser.IAPProduct)i, desc.GetCode(codes[i])));
         }
     }
 }

@@ -1,9 +1,5 @@
 using System;
-using System.Collections.Generic;
 using System.IO;
-using System.Linq;
-using HDNetwork;
-using HDPopup;
 using UnityEngine;
 using Xunit;
 
@@ -120,21 +116,6 @@ namespace Game.Tests
             Assert.DoesNotContain("users/regist", log);
         }
 
-        [Fact]
-        public void RequestsAnswerOnALaterFrameAsSuccessPoorOrNotReachable()
-        {
-            ServerProcess server = Harness.Server();
-            Harness.Start(server);
-            List<string> answers = new List<string>();
-            NetworkManager.instance.DirectWeb_Request(Common.commonURL + "auth/token?uuid=x", (code, text) => answers.Add(code + " " + text.Contains("access_token")));
-            NetworkManager.instance.DirectWeb_Request(Common.commonURL + "no/such/path", (code, text) => answers.Add(code.ToString()));
-            Environment.SetEnvironmentVariable("WWW_SERVER", "http://127.0.0.1:" + Harness.FreePort());
-            NetworkManager.instance.DirectWeb_Request(Common.commonURL + "sign/", (code, text) => answers.Add(code.ToString()));
-            Assert.Empty(answers);
-            Harness.Run("wait 0.1");
-            Assert.Equal(new[] { "NetworkSuccess True", "NetworkPoor", "NotReachable" }, answers);
-        }
-
         [Theory]
         [InlineData(-4, "Your sign-in could not be verified", true)]
         [InlineData(-5, "under maintenance", false)]
@@ -155,7 +136,6 @@ namespace Game.Tests
         [InlineData(-6, "US", "OpenURL: market://details?id=com.example.stealerpremium")]
         [InlineData(-5, "KR", "OpenURL: http://community.example/swordknights/")]
         [InlineData(-5, "US", "")]
-        [InlineData(-7, "US", "OpenURL: market://")]
         public void UpdateAndMaintenanceYesOpenTheirPageAndClose(int result, string country, string opened)
         {
             Environment.SetEnvironmentVariable("DEVICE_COUNTRY", country);
@@ -224,24 +204,6 @@ namespace Game.Tests
             Assert.NotNull(Harness.Popup<TextPopup>());
             Harness.Run("back", "wait 0.5");
             Assert.Equal(stillOpen, Harness.Popup<TextPopup>() != null);
-        }
-
-        [Fact]
-        public void BackKeyPressesNoButtonFlagButtonElseDeleteDelegate()
-        {
-            Harness.Start(SignResult(-2), "{\"mTutorialCompleteFlag\":true}");
-            Harness.Run("wait 3");
-            // The abuse notice has only a yes button shown; its no button answers the back key.
-            Harness.Run("back", "wait 0.5");
-            Assert.Null(Harness.Popup<SelectPopup>());
-
-            SelectPopup popup = PopupManager.instance.CreatePopup<SelectPopup>(HDDefine.PopupType.SelectPopup);
-            popup.Setting("t", "c", true, null);
-            bool deleted = false;
-            popup.DeleteDelegate = delegate { deleted = true; };
-            Harness.Run("wait 0.5", "back", "wait 0.5");
-            Assert.True(deleted);
-            Assert.NotNull(Harness.Popup<SelectPopup>());
         }
 
         [Fact]

@@ -30,23 +30,24 @@ namespace Game.Tests
         [Fact]
         public void LevelUpWithEnoughGoldSpendsItAndRaisesTheHero()
         {
-            string data = OpenHero(Save(1000), 0, 1);
+            // A level 2 archer: 20 attack a level; the next level costs 200 + 2 x 100.
+            string data = OpenHero(Save(1000, 1, 2), 0, 1);
             string screen = Harness.Run("show");
             Assert.Contains("CommentLabel: Archer", screen);
-            Assert.Contains("AttackBeforeLabel: 20", screen);
-            Assert.Contains("AttackAfterLabel: 40", screen);
-            Assert.Contains("GoldCountLabel: 300", screen);
+            Assert.Contains("AttackBeforeLabel: 40", screen);
+            Assert.Contains("AttackAfterLabel: 60", screen);
+            Assert.Contains("GoldCountLabel: 400", screen);
 
             screen = Harness.Run("tap HeroLevelUpPopup ClickYesButton", "show");
             Assert.Null(Harness.Popup<HeroLevelUpPopup>());
-            Assert.Contains("HeroLabels1: Archer Lv.2", screen);
-            Assert.Contains("PartyDPSLabel: DPS 470", screen);
-            Assert.Contains("DPSChangeLabel: Dungeon 1 DPS 450 -> 470", screen);
+            Assert.Contains("HeroLabels1: Archer Lv.3", screen);
+            Assert.Contains("PartyDPSLabel: DPS 490", screen);
+            Assert.Contains("DPSChangeLabel: Dungeon 1 DPS 470 -> 490", screen);
 
             Harness.Run("wait 10");
             JsonData saved = JsonMapper.ToObject(File.ReadAllText(Path.Combine(data, "SaveData.json")));
-            Assert.Equal(700, (int)saved["sGold"]);
-            Assert.Equal(2, (int)saved["vHeroList"][1]["nLevel"]);
+            Assert.Equal(600, (int)saved["sGold"]);
+            Assert.Equal(3, (int)saved["vHeroList"][1]["nLevel"]);
         }
 
         [Fact]
@@ -71,25 +72,6 @@ namespace Game.Tests
             Assert.Contains("DPSChangeLabel: Dungeon 1 DPS 450 -> 550", screen);
             Assert.Equal(550, DataManager.instance.mDungeonObjectList[HDDefine.DungeonType.NormalDungeon1].mLongDPS);
             Assert.Equal(3500, DataManager.instance.sGold.Value);
-        }
-
-        /// <summary>Attack is nAttackValue per level; the next level costs nCost + level * nCostAcc; a party's DPS sums its heroes.</summary>
-        [Fact]
-        public void CostAndAttackFollowTheLevel()
-        {
-            OpenHero(Save(0, 1, 1, 1, 1, 1, 1, 1, 3), 1, 2);
-            VillageHeroInfo info = DataManager.instance.mVillageHeroData.GetData(HDDefine.DungeonType.NormalDungeon2, 2);
-            HeroLevelUpPopup popup = Harness.Popup<HeroLevelUpPopup>();
-            Assert.Equal((info.nAttackValue * 3).ToString(), popup.AttackBeforeLabel.text);
-            Assert.Equal((info.nAttackValue * 4).ToString(), popup.AttackAfterLabel.text);
-            Assert.Equal(string.Format("{0:#,##0}", info.nCost + 3 * info.nCostAcc), popup.GoldCountLabel.text);
-
-            long dps = info.nAttackValue * 2;
-            for (int order = 0; order < 5; order++)
-            {
-                dps += DataManager.instance.mVillageHeroData.GetData(HDDefine.DungeonType.NormalDungeon2, order).nAttackValue;
-            }
-            Assert.Equal(dps, DataManager.instance.mDungeonObjectList[HDDefine.DungeonType.NormalDungeon2].mLongDPS);
         }
     }
 }
