@@ -37,6 +37,10 @@ namespace Game.Tests
             Assert.False(DM.mPurchaseFlag);
             Assert.False(DM.misPurchasing);
             Assert.False(HDStore.StoreManager.instance.m_bNowBuyFlag);
+
+            // A typed tap reaches only what a wired button can: no manager method grants gems around the store.
+            Assert.StartsWith("tap: addCash is no public method", Harness.Run("tap DataManager addCash 100"));
+            Assert.Equal(0, DM.sCash.Value);
         }
 
         [Fact]

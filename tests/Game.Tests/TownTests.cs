@@ -61,6 +61,18 @@ namespace Game.Tests
             Assert.Equal(1, DataManager.instance.vHeroList[1].nLevel);
         }
 
+        /// <summary>The prefab wires each popup's CloseButton, which back presses.</summary>
+        [Fact]
+        public void BackClosesTheHeroLevelUpAndTheLegendForge()
+        {
+            OpenHero(Save(0), 0, 1);
+            Harness.Run("back", "wait 0.1");
+            Assert.Null(Harness.Popup<HeroLevelUpPopup>());
+            Assert.NotNull(Harness.Popup<TownCommonPopup>());
+            Harness.Run("tap GameManager ClickLegendForge", "wait 0.5", "back", "wait 0.1");
+            Assert.Null(Harness.Popup<LegendForgePopup>());
+        }
+
         [Fact]
         public void WorldHeroRaisesTheFirstDungeonsParty()
         {
