@@ -6,30 +6,22 @@ namespace UnityEngine.Purchasing;
 public enum ProductType
 {
     Consumable,
-    NonConsumable,
 }
 
 public enum PurchaseProcessingResult
 {
     Complete,
-    Pending,
 }
 
 public enum PurchaseFailureReason
 {
-    PurchasingUnavailable,
     ExistingPurchasePending,
     ProductUnavailable,
-    SignatureInvalid,
-    UserCancelled,
     PaymentDeclined,
-    DuplicateTransaction,
-    Unknown,
 }
 
 public enum InitializationFailureReason
 {
-    PurchasingUnavailable,
     NoProductsAvailable,
 }
 
@@ -99,11 +91,6 @@ public class Product
     public ProductDefinition definition { get; }
 
     public ProductMetadata metadata { get; }
-
-    public string transactionID { get; internal set; }
-
-    /// <summary>Set, with transactionID, by a paid purchase: a small JSON text.</summary>
-    public string receipt { get; internal set; }
 }
 
 public class ProductCollection
@@ -148,10 +135,6 @@ public interface IStoreController
     ProductCollection products { get; }
 
     void InitiatePurchase(string productId);
-
-    void InitiatePurchase(Product product);
-
-    void ConfirmPendingPurchase(Product product);
 }
 
 public interface IExtensionProvider
