@@ -15,7 +15,7 @@ internal static class Cloner
     private const BindingFlags InstanceFields =
         BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.DeclaredOnly;
 
-    internal static Object Clone(Object original, Transform parent, bool placed, Vector3 position, Quaternion rotation)
+    internal static Object Clone(Object original, bool placed, Vector3 position, Quaternion rotation)
     {
         if (Object.IsNull(original))
         {
@@ -44,11 +44,6 @@ internal static class Cloner
         foreach (GameObject go in root.transform.SelfAndDescendants())
         {
             Engine.Register(go);
-        }
-        if (parent != null)
-        {
-            root.transform.parentValue = parent;
-            parent.children.Add(root.transform);
         }
         if (placed)
         {

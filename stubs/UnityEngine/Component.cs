@@ -1,5 +1,4 @@
 // Stand-in for the game engine's UnityEngine API: Component, Behaviour and MonoBehaviour.
-using System;
 using System.Collections;
 using System.Collections.Generic;
 
@@ -34,24 +33,9 @@ public class Component : Object
         }
     }
 
-    public Component GetComponent(Type type)
-    {
-        return gameObjectValue.GetComponent(type);
-    }
-
     public T GetComponent<T>()
     {
         return gameObjectValue.GetComponent<T>();
-    }
-
-    public T[] GetComponents<T>()
-    {
-        return gameObjectValue.GetComponents<T>();
-    }
-
-    public Component GetComponentInChildren(Type type, bool includeInactive = false)
-    {
-        return gameObjectValue.GetComponentInChildren(type, includeInactive);
     }
 
     public T GetComponentInChildren<T>(bool includeInactive = false)
@@ -62,16 +46,6 @@ public class Component : Object
     public T[] GetComponentsInChildren<T>(bool includeInactive = false)
     {
         return gameObjectValue.GetComponentsInChildren<T>(includeInactive);
-    }
-
-    public T GetComponentInParent<T>()
-    {
-        return gameObjectValue.GetComponentInParent<T>();
-    }
-
-    public void SendMessage(string methodName, object value = null)
-    {
-        gameObjectValue.SendMessage(methodName, value);
     }
 }
 
@@ -100,22 +74,6 @@ public class MonoBehaviour : Behaviour
     public Coroutine StartCoroutine(IEnumerator routine)
     {
         return Engine.StartCoroutine(this, routine);
-    }
-
-    public void StopCoroutine(Coroutine routine)
-    {
-        if (routine != null)
-        {
-            Engine.StopCoroutine(routine);
-        }
-    }
-
-    public void StopAllCoroutines()
-    {
-        foreach (Coroutine coroutine in coroutines.ToArray())
-        {
-            Engine.StopCoroutine(coroutine);
-        }
     }
 
     public static void print(object message)

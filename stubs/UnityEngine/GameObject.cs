@@ -149,11 +149,6 @@ public sealed class GameObject : Object
         return (T)(object)GetComponent(typeof(T));
     }
 
-    public T[] GetComponents<T>()
-    {
-        return Cast<T>(components.FindAll(component => !component.destroyed && component is T));
-    }
-
     public Component GetComponentInChildren(Type type, bool includeInactive = false)
     {
         foreach (GameObject go in transformValue.SelfAndDescendants())
@@ -183,19 +178,6 @@ public sealed class GameObject : Object
             }
         }
         return Cast<T>(list);
-    }
-
-    public T GetComponentInParent<T>()
-    {
-        for (Transform t = transformValue; t != null; t = t.parentValue)
-        {
-            Component found = t.gameObjectValue.activeInHierarchy ? t.gameObjectValue.GetComponent(typeof(T)) : null;
-            if (found != null)
-            {
-                return (T)(object)found;
-            }
-        }
-        return default(T);
     }
 
     private static T[] Cast<T>(List<Component> list)

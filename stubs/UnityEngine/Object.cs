@@ -27,27 +27,17 @@ public class Object
 
     public static Object Instantiate(Object original)
     {
-        return Cloner.Clone(original, null, false, Vector3.zero, Quaternion.identity);
+        return Cloner.Clone(original, false, Vector3.zero, Quaternion.identity);
     }
 
     public static Object Instantiate(Object original, Vector3 position, Quaternion rotation)
     {
-        return Cloner.Clone(original, null, true, position, rotation);
-    }
-
-    public static Object Instantiate(Object original, Transform parent)
-    {
-        return Cloner.Clone(original, parent, false, Vector3.zero, Quaternion.identity);
+        return Cloner.Clone(original, true, position, rotation);
     }
 
     public static T Instantiate<T>(T original) where T : Object
     {
         return (T)Instantiate((Object)original);
-    }
-
-    public static T Instantiate<T>(T original, Transform parent) where T : Object
-    {
-        return (T)Instantiate((Object)original, parent);
     }
 
     public static void Destroy(Object obj, float t = 0f)
@@ -102,11 +92,6 @@ public class Object
     public static bool operator !=(Object a, Object b)
     {
         return !(a == b);
-    }
-
-    public static implicit operator bool(Object obj)
-    {
-        return !IsNull(obj);
     }
 
     public override bool Equals(object other)

@@ -24,16 +24,6 @@ public class Transform : Component, IEnumerable
         get { return parentValue == null ? this : parentValue.root; }
     }
 
-    public int childCount
-    {
-        get { return children.Count; }
-    }
-
-    public Transform GetChild(int index)
-    {
-        return children[index];
-    }
-
     public void SetParent(Transform parent, bool worldPositionStays = true)
     {
         if (parent == parentValue || parent == this)
