@@ -14,18 +14,14 @@ public class AudioClip : Object
 public class AudioSource : Behaviour
 {
     public AudioClip clip;
-    public float volume = 1f;
     public bool loop;
     public bool playOnAwake = true;
-
-    public bool isPlaying { get; private set; }
 
     public void Play()
     {
         if (clip != null)
         {
             PlayOneShot(clip);
-            isPlaying = true;
         }
     }
 
@@ -39,21 +35,12 @@ public class AudioSource : Behaviour
 
     public void Stop()
     {
-        isPlaying = false;
     }
 }
 
 public class ParticleSystem : Component
 {
-    public bool isPlaying { get; private set; }
-
     public void Play()
     {
-        isPlaying = true;
-    }
-
-    public void Stop()
-    {
-        isPlaying = false;
     }
 }

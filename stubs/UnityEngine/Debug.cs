@@ -15,11 +15,6 @@ public static class Debug
         Write("[Log] ", string.Format(format, args));
     }
 
-    public static void LogWarning(object message)
-    {
-        Write("[Warning] ", message);
-    }
-
     public static void LogError(object message)
     {
         Write("[Error] ", message);

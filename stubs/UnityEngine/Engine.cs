@@ -19,7 +19,6 @@ public static class Engine
     private static readonly List<KeyValuePair<Object, double>> pendingDestroys = new List<KeyValuePair<Object, double>>();
     private static readonly Dictionary<string, Action> sceneLoaders = new Dictionary<string, Action>();
     private static readonly Dictionary<(Type, string, int), MethodInfo> methodCache = new Dictionary<(Type, string, int), MethodInfo>();
-    private static readonly List<Exception> exceptions = new List<Exception>();
     private static readonly List<Component> startQueue = new List<Component>();
     private static bool inFrame;
     private static string pendingScene;
@@ -48,12 +47,6 @@ public static class Engine
             }
             return list;
         }
-    }
-
-    /// <summary>Exceptions thrown by game code that the engine caught and logged.</summary>
-    public static IReadOnlyList<Exception> Exceptions
-    {
-        get { return exceptions; }
     }
 
     public static void RegisterScene(string name, Action loader)
@@ -130,7 +123,6 @@ public static class Engine
         pendingScene = null;
         backPending = false;
         backThisFrame = false;
-        exceptions.Clear();
         Time.ResetClock();
     }
 
@@ -665,7 +657,6 @@ public static class Engine
 
     internal static void Report(Exception e)
     {
-        exceptions.Add(e);
         Debug.LogException(e);
     }
 }

@@ -18,11 +18,6 @@ public class TextAsset : Object
     {
         get { return WWW.Decode(content); }
     }
-
-    public byte[] bytes
-    {
-        get { return (byte[])content.Clone(); }
-    }
 }
 
 public static class Resources

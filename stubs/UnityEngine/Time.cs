@@ -5,21 +5,15 @@ public static class Time
 {
     internal static double timeValue;
     internal static double unscaledTimeValue;
-    private static float timeScaleValue = 1f;
 
     public static float deltaTime
     {
-        get { return Engine.FrameStep * timeScaleValue; }
+        get { return Engine.FrameStep; }
     }
 
     public static float unscaledDeltaTime
     {
         get { return Engine.FrameStep; }
-    }
-
-    public static float time
-    {
-        get { return (float)timeValue; }
     }
 
     public static float realtimeSinceStartup
@@ -29,19 +23,12 @@ public static class Time
 
     public static float fixedDeltaTime { get; set; } = 0.02f;
 
-    public static float timeScale
-    {
-        get { return timeScaleValue; }
-        set { timeScaleValue = value < 0f ? 0f : value; }
-    }
-
     public static int frameCount { get; internal set; }
 
     internal static void ResetClock()
     {
         timeValue = 0;
         unscaledTimeValue = 0;
-        timeScaleValue = 1f;
         fixedDeltaTime = 0.02f;
         frameCount = 0;
     }
@@ -49,7 +36,7 @@ public static class Time
     internal static void Advance()
     {
         frameCount++;
-        timeValue += (double)Engine.FrameStep * timeScaleValue;
+        timeValue += Engine.FrameStep;
         unscaledTimeValue += Engine.FrameStep;
     }
 }

@@ -44,11 +44,6 @@ public class WWW : CustomYieldInstruction, IDisposable
 
     public string error { get; private set; }
 
-    public byte[] bytes
-    {
-        get { return responseBytes; }
-    }
-
     public string text
     {
         get { return Decode(responseBytes); }

@@ -126,11 +126,6 @@ public class InterstitialAd
         return m_ad.Show(AdsStandIn.InterstitialSeconds, InterstitialAdWillLogImpression,
             () => m_ad.Say("closed", interstitialAdDidClose));
     }
-
-    public void Dispose()
-    {
-        m_ad.Dispose();
-    }
 }
 
 /// <summary>Loads a frame after LoadAd; shown once, it plays RewardedVideoSeconds, then completes and closes.</summary>

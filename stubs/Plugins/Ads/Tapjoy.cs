@@ -1,5 +1,4 @@
 // Stand-in for the Tapjoy Unity SDK, namespace TapjoyUnity: the members HDAds calls.
-using System;
 using PluginStandIns;
 
 namespace TapjoyUnity;
@@ -42,8 +41,7 @@ public static class Tapjoy
     }
 }
 
-/// <summary>Content is ready a frame after RequestContent; shown, it is dismissed after OfferwallSeconds (a
-/// "video" placement: after RewardedVideoSeconds, with OnVideoComplete first).</summary>
+/// <summary>Content is ready a frame after RequestContent; shown, it is dismissed after OfferwallSeconds.</summary>
 public class TJPlacement
 {
     public delegate void OnContentDismissHandler(TJPlacement placement);
@@ -54,7 +52,12 @@ public class TJPlacement
     private StandInTimer m_show;
 
     public static event OnContentDismissHandler OnContentDismiss;
-    public static event OnVideoCompleteHandler OnVideoComplete;
+    /// <summary>Never raised, so not kept: the game's one placement is its offerwall, which plays no video.</summary>
+    public static event OnVideoCompleteHandler OnVideoComplete
+    {
+        add { }
+        remove { }
+    }
 
     private TJPlacement(string name)
     {
@@ -91,15 +94,9 @@ public class TJPlacement
             return;
         }
         m_content.Loaded = false;
-        bool video = m_name != null && m_name.IndexOf("video", StringComparison.OrdinalIgnoreCase) >= 0;
         AdsStandIn.Say("Tapjoy " + m_name + " shown");
-        m_show = AdsStandIn.After(video ? AdsStandIn.RewardedVideoSeconds : AdsStandIn.OfferwallSeconds, delegate()
+        m_show = AdsStandIn.After(AdsStandIn.OfferwallSeconds, delegate()
         {
-            if (video)
-            {
-                AdsStandIn.Say("Tapjoy " + m_name + " video complete");
-                OnVideoComplete?.Invoke(this);
-            }
             AdsStandIn.Say("Tapjoy " + m_name + " dismissed");
             OnContentDismiss?.Invoke(this);
         });
@@ -108,6 +105,5 @@ public class TJPlacement
     internal static void ResetStandIn()
     {
         OnContentDismiss = null;
-        OnVideoComplete = null;
     }
 }

@@ -11,13 +11,9 @@ public class UIButton : MonoBehaviour
     public Color hover = new Color(225f / 255f, 200f / 255f, 150f / 255f, 1f);
     public Color pressed = new Color(183f / 255f, 163f / 255f, 123f / 255f, 1f);
 
-    [SerializeField]
-    private bool mIsEnabled = true;
-
     public virtual bool isEnabled
     {
-        get { return enabled && mIsEnabled; }
-        set { mIsEnabled = value; }
+        get { return enabled; }
     }
 
     /// <summary>Stand-in only: a tap. Sends OnClick to the button's object, as the UI camera does.</summary>
