@@ -1,3 +1,4 @@
+using System.Collections;
 using System.Collections.Generic;
 using System.Text;
 using UnityEngine;
@@ -58,7 +59,15 @@ public class HDChat : MonoBehaviour
         writer.WriteObjectEnd();
         Dictionary<string, string> headers = new Dictionary<string, string>();
         headers.Add("Content-Type", "application/json; charset=utf-8");
-        WWW www = new WWW(Common.commonURL + "chat/send", Encoding.UTF8.GetBytes(sb.ToString()), headers);
+        StartCoroutine(WaitSend(new WWW(Common.commonURL + "chat/send", Encoding.UTF8.GetBytes(sb.ToString()), headers)));
+    }
+
+    private IEnumerator WaitSend(WWW www)
+    {
+        while (!www.isDone)
+        {
+            yield return null;
+        }
         if (!string.IsNullOrEmpty(www.error))
         {
             Debug.Log("Chat send failed: " + www.error);

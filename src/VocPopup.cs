@@ -1,3 +1,4 @@
+using System.Collections;
 using System.Text;
 using UnityEngine;
 
@@ -57,7 +58,15 @@ public class VocPopup : HDPopup.PopupBase
             return;
         }
         byte[] data = Encoding.UTF8.GetBytes(DataManager.instance.SaveDataJson());
-        WWW www = new Model.Slack().PushVoc(Model.Slack.Channel.VOC, message, data);
+        StartCoroutine(WaitSend(new Model.Slack().PushVoc(Model.Slack.Channel.VOC, message, data)));
+    }
+
+    private IEnumerator WaitSend(WWW www)
+    {
+        while (!www.isDone)
+        {
+            yield return null;
+        }
         if (string.IsNullOrEmpty(www.error))
         {
             HDPopup.PopupManager.instance.CreateToast(HDTextLanguage.TextManager.instance.GetText("VocSendCompleteText"));
