@@ -2,7 +2,6 @@
 using System;
 using System.Collections;
 using System.Globalization;
-using System.Security.Cryptography;
 using UnityEngine;
 
 /// <summary>
@@ -41,7 +40,7 @@ public static class HDNative
     {
         if (string.IsNullOrEmpty(pushToken))
         {
-            pushToken = Convert.ToHexString(RandomNumberGenerator.GetBytes(32)).ToLowerInvariant();
+            pushToken = Guid.NewGuid().ToString("N") + Guid.NewGuid().ToString("N");
         }
         Answer(callback, pushToken);
     }

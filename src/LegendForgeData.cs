@@ -48,13 +48,13 @@ public class LegendForgeDataTable
             LegendForgeData data = new LegendForgeData();
             data.nCost.Value = int.Parse(row[1]);
             data.nNeedAttributeStone = int.Parse(row[2]);
-            data.eOpenType1 = Enum.Parse<LegendForgeOpenType>(row[3]);
+            data.eOpenType1 = (LegendForgeOpenType)Enum.Parse(typeof(LegendForgeOpenType), row[3]);
             data.nConditionValue1 = int.Parse(row[4]);
             data.nTarget1 = int.Parse(row[5]);
-            data.eOpenType2 = Enum.Parse<LegendForgeOpenType>(row[6]);
+            data.eOpenType2 = (LegendForgeOpenType)Enum.Parse(typeof(LegendForgeOpenType), row[6]);
             data.nConditionValue2 = int.Parse(row[7]);
             data.nTarget2 = int.Parse(row[8]);
-            data.eOpenType3 = Enum.Parse<LegendForgeOpenType>(row[9]);
+            data.eOpenType3 = (LegendForgeOpenType)Enum.Parse(typeof(LegendForgeOpenType), row[9]);
             data.nConditionValue3 = int.Parse(row[10]);
             data.nTarget3 = int.Parse(row[11]);
             mDataList.Add(data);

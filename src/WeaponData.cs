@@ -50,8 +50,8 @@ public class WeaponData
             WeaponInfo info = new WeaponInfo();
             info.mIndex = int.Parse(row[0]);
             info.mName = row[1];
-            info.mGrade = Enum.Parse<WeaponGrade>(row[2]);
-            info.mAttributeType = Enum.Parse<AttributeType>(row[3]);
+            info.mGrade = (WeaponGrade)Enum.Parse(typeof(WeaponGrade), row[2]);
+            info.mAttributeType = (AttributeType)Enum.Parse(typeof(AttributeType), row[3]);
             info.mAtt = new MinMaxInt { Min = int.Parse(row[4]), Max = int.Parse(row[5]) };
             info.mAttSpeed = new MinMaxFloat { Min = float.Parse(row[6], CultureInfo.InvariantCulture), Max = float.Parse(row[7], CultureInfo.InvariantCulture) };
             info.mCriticalPercent = new MinMaxInt { Min = int.Parse(row[8]), Max = int.Parse(row[9]) };

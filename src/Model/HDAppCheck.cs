@@ -20,8 +20,8 @@ namespace Model
                 mCode = string.Empty;
                 return;
             }
-            byte[] hash = SHA256.HashData(File.ReadAllBytes(path));
-            mCode = Convert.ToHexString(hash, 0, 8).ToLowerInvariant();
+            byte[] hash = SHA256.Create().ComputeHash(File.ReadAllBytes(path));
+            mCode = BitConverter.ToString(hash, 0, 8).Replace("-", string.Empty).ToLowerInvariant();
         }
 
         public static string GetCode()
