@@ -96,7 +96,7 @@ namespace Game.Tests
         {
             Open(Save(new[] { 100, 1, 1, 1, 1 }));
             string screen = Harness.Run("tap RebirthHousePopup ClickRebirth", "show", "wait 4");
-            Assert.Contains("ToastLabel: Reach stage 100 to rebirth.", screen);
+            Assert.Contains("ToastLabel: Reach a stage above 100 to rebirth.", screen);
             Assert.Equal(100, DM.vDungeonDataList[HDDefine.DungeonType.NormalDungeon1].sDungeonLevel.Value);
         }
 
