@@ -37,6 +37,18 @@ namespace Model
             m_param.Add(key, value);
         }
 
+        /// <summary>
+        /// Text as the inside of a JSON string: quotes, backslashes and control characters escaped.
+        /// </summary>
+        private static string Escape(string text)
+        {
+            LitJson.JsonWriter writer = new LitJson.JsonWriter();
+            writer.Validate = false;
+            writer.Write(text);
+            string quoted = writer.ToString();
+            return quoted.Substring(1, quoted.Length - 2);
+        }
+
         public WWW Push(Channel channel, string Message)
         {
             StringBuilder builder = new StringBuilder();
@@ -100,10 +112,10 @@ namespace Model
             // code spans.
             jsonData.Append("[{");
             jsonData.AppendFormat("\"{0}\":\"{1} {2}\",", "fallback", "stealer_vip", channel.ToString());
-            // The report text is inserted between the quotes as it stands. Its newlines and the
-            // values taken from DataManager end up verbatim inside the JSON string.
-            jsonData.AppendFormat("\"{0}\":\"{1}\",", "text", param);
-            jsonData.AppendFormat("\"{0}\":\"{1}\",", "title", Message);
+            // The report text and the title are escaped, so their newlines and quotes stay inside
+            // the JSON strings.
+            jsonData.AppendFormat("\"{0}\":\"{1}\",", "text", Escape(param));
+            jsonData.AppendFormat("\"{0}\":\"{1}\",", "title", Escape(Message));
             jsonData.AppendFormat("\"{0}\":{1}", "mrkdwn_in", "[\"text\"]");
             jsonData.Append("}]");
 
@@ -207,8 +219,8 @@ namespace Model
 
             jsonData.Append("[{");
             jsonData.AppendFormat("\"{0}\":\"{1} {2}\",", "fallback", "stealer_vip", channel.ToString());
-            jsonData.AppendFormat("\"{0}\":\"{1}\",", "text", param);
-            jsonData.AppendFormat("\"{0}\":\"{1}\",", "title", Message);
+            jsonData.AppendFormat("\"{0}\":\"{1}\",", "text", Escape(param));
+            jsonData.AppendFormat("\"{0}\":\"{1}\",", "title", Escape(Message));
             jsonData.AppendFormat("\"{0}\":{1}", "mrkdwn_in", "[\"text\"]");
             jsonData.Append("}]");
 
@@ -283,7 +295,7 @@ namespace Model
 
             jsonData.Append("[{");
             jsonData.AppendFormat("\"{0}\":\"{1} {2}\",", "fallback", "stealer_vip", channel.ToString());
-            jsonData.AppendFormat("\"{0}\":\"{1}\",", "text", param);
+            jsonData.AppendFormat("\"{0}\":\"{1}\",", "text", Escape(param));
             jsonData.AppendFormat("\"{0}\":{1}", "mrkdwn_in", "[\"text\"]");
             // This closes the first attachment and adds an empty second object to the attachments
             // array. The same shape is used in PushGetItem and LogPush.
@@ -371,7 +383,7 @@ namespace Model
 
             jsonData.Append("[{");
             jsonData.AppendFormat("\"{0}\":\"{1} {2}\",", "fallback", "stealer_vip", "Gamble");
-            jsonData.AppendFormat("\"{0}\":\"{1}\",", "text", param);
+            jsonData.AppendFormat("\"{0}\":\"{1}\",", "text", Escape(param));
             jsonData.AppendFormat("\"{0}\":{1}", "mrkdwn_in", "[\"text\"]");
             jsonData.Append("}, {");
             jsonData.Append("}]");
@@ -453,7 +465,7 @@ namespace Model
 
             jsonData.Append("[{");
             jsonData.AppendFormat("\"{0}\":\"{1} {2}\",", "fallback", "stealer_vip", locale);
-            jsonData.AppendFormat("\"{0}\":\"{1}\",", "text", param);
+            jsonData.AppendFormat("\"{0}\":\"{1}\",", "text", Escape(param));
             jsonData.AppendFormat("\"{0}\":{1}", "mrkdwn_in", "[\"text\"]");
             jsonData.Append("}, {");
             jsonData.Append("}]");

@@ -153,7 +153,9 @@ public static class Program
         }
         if (path.StartsWith("/services/") && path.Length > "/services/".Length)
         {
-            return new Reply { ContentType = "text/plain; charset=utf-8", Body = "ok" };
+            // A hook takes a JSON body only, as the chat service's hooks do.
+            return r.BodyIsJson ? new Reply { ContentType = "text/plain; charset=utf-8", Body = "ok" }
+                : new Reply { Status = 400, ContentType = "text/plain; charset=utf-8", Body = "invalid_payload" };
         }
         return Reply.Json(new { result = -1, error = "unknown path" }, 404);
     }
@@ -222,6 +224,10 @@ public static class Program
 
     private static Reply Voc(Request r)
     {
+        if (!Request.IsJson(r.Get("json")))
+        {
+            return Reply.Json(new { result = -1, error = "json field is no JSON" }, 400);
+        }
         Field data = r.GetField("data");
         string note = "voc: json field " + (r.Get("json") == null ? "missing" : "present") + ", data field "
             + (data == null ? "missing" : data.Data.Length + " bytes, " + (Request.AsText(data.Data) == null ? "binary" : "UTF-8 text"));

@@ -55,6 +55,26 @@ public sealed class Request
         return field == null ? null : field.Text;
     }
 
+    /// <summary>Whether the body is JSON.</summary>
+    public bool BodyIsJson
+    {
+        get { return bodyKind == "json"; }
+    }
+
+    /// <summary>Whether text is JSON (null is not).</summary>
+    public static bool IsJson(string text)
+    {
+        try
+        {
+            JsonDocument.Parse(text ?? string.Empty).Dispose();
+            return true;
+        }
+        catch (JsonException)
+        {
+            return false;
+        }
+    }
+
     public Field GetField(string name)
     {
         return fields.FindLast(f => f.Name == name);

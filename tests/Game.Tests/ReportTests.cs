@@ -71,25 +71,25 @@ namespace Game.Tests
         {
             Slack slack = new Slack();
             slack.addParam("Where", "shop");
-            string log = Posted(() => slack.Push(Slack.Channel.Log, "Report title"));
+            string log = Posted(() => slack.Push(Slack.Channel.Log, "Report \"title\""));
             Assert.Contains("POST /services/YOUR_LOG_WEBHOOK_PATH", log);
             Assert.Contains("\"username\":\"stealer_vip Log\"", log);
             Assert.Contains("`[Where]` : shop", log);
             Assert.Contains("`[Stage]` : 0", log);
             Assert.Contains("`[NickName]` : Nick", log);
             Assert.Contains("`[AbusingCount]` : 3", log);
-            Assert.Contains("\"title\":\"Report title\"", log);
+            Assert.Contains("\"title\":\"Report \\\"title\\\"\"", log);
             AssertCommonLines(log);
         }
 
         [Fact]
         public void PushVocPostsMultipartJsonAndData()
         {
-            string log = Posted(() => new Slack().PushVoc(Slack.Channel.VOC, "Help me", System.Text.Encoding.UTF8.GetBytes("save-bytes")));
+            string log = Posted(() => new Slack().PushVoc(Slack.Channel.VOC, "Help\nme", System.Text.Encoding.UTF8.GetBytes("save-bytes")));
             Assert.Contains("POST /dev/voc/", log);
             Assert.Contains("body (multipart", log);
             Assert.Contains("json = {\"username\":\"stealer_vip VOC\"", log);
-            Assert.Contains("\"title\":\"Help me\"", log);
+            Assert.Contains("\"title\":\"Help\\nme\"", log);
             Assert.Contains("`[Version]` : " + Common.Version, log);
             Assert.Contains("`[HDTime]` : ", log);
             Assert.DoesNotContain("AbusingCount", log);

@@ -163,14 +163,14 @@ namespace Game.Tests
             Assert.Contains("Account Blocked", Harness.Run("wait 3", "show"));
             Assert.True(DM.IsAbusingUser);
 
-            Harness.Run("tap YesButton", "wait 0.5", "type MessageInput my sword is gone");
+            Harness.Run("tap YesButton", "wait 0.5", "type MessageInput my \"sword\" is gone");
             string screen = Harness.Run("tap SendButton", "show");
             Assert.Contains("ToastLabel: Your message has been sent.", screen);
             Assert.Null(Harness.Popup<VocPopup>());
             Assert.DoesNotContain("[TitleButton]", screen);
             string log = Since(server, mark);
             Assert.Contains("POST /dev/voc/", log);
-            Assert.Contains("\"title\":\"my sword is gone\"", log);
+            Assert.Contains("\"title\":\"my \\\"sword\\\" is gone\"", log);
             Assert.Contains("\"UniqueID\":\"" + DM.UniqueID + "\"", log);
         }
 
