@@ -770,13 +770,13 @@ public class HDAds : MonoBehaviour
         float st = Time.realtimeSinceStartup;
 
         // Polls each frame for at most five real-time seconds. realtimeSinceStartup keeps counting
-        // when Time.timeScale is zero.
+        // when Time.timeScale is zero. An answer not done by then is not read.
         while (!req.isDone && (Time.realtimeSinceStartup - st) < 5.0f)
         {
             yield return null;
         }
 
-        if (req.error == null)
+        if (req.isDone && req.error == null)
         {
             HDModel.HDJson json = HDModel.HDJson.ParseJson(req.text);
             Debug.Log("TelviNo result : " + req.text);
