@@ -153,13 +153,12 @@ public class FreeHammerFactoryPopup : HDPopup.PopupBase
         {
             TimeSpan tempSpan = TimeSpan.FromSeconds((DataManager.instance.FreeHammerADWaitDate - HDTime.Time).TotalSeconds);
 
-            // SecondBackup != 0 makes the "ready" label and white colour run once, when the wait
-            // ends. After that, SecondBackup holds the zero or negative second count of the
-            // expired span.
-            if (tempSpan.TotalSeconds <= 0 && SecondBackup != 0)
+            // SecondBackup != -1 makes the "ready" label and white colour run once, when the wait
+            // ends. After that, SecondBackup holds -1, which no running countdown shows.
+            if (tempSpan.TotalSeconds <= 0 && SecondBackup != -1)
             {
                 RemainTimeLabel.ForceText(HDTextLanguage.TextManager.instance.GetText("FactoryReward11Text"));
-                SecondBackup = tempSpan.Seconds;
+                SecondBackup = -1;
 
                 ButtonSprite.color = HDUtil.hexToColor("FFFFFF");
                 buttonObject.defaultColor = ButtonSprite.color;
@@ -168,7 +167,7 @@ public class FreeHammerFactoryPopup : HDPopup.PopupBase
             }
             else
             {
-                if (SecondBackup != tempSpan.Seconds)
+                if (tempSpan.TotalSeconds > 0 && SecondBackup != tempSpan.Seconds)
                 {
                     RemainTimeLabel.ForceText(string.Format(HDTextLanguage.TextManager.instance.GetText("FactoryReward4Text"), tempSpan.Minutes, tempSpan.Seconds));
                     SecondBackup = tempSpan.Seconds;

@@ -176,6 +176,9 @@ namespace Game.Tests
             // A charge before the wait ends does nothing; a spent day counts down to midnight.
             Harness.Run("tap FreeHammerFactoryPopup ClickGetItem");
             Assert.Equal(0, DM.sFreeHammerADFinishCount.Value);
+            // With the popup open, the countdown ends on the ready label.
+            Harness.Run("wait " + Common.FreeHammerADRemainTime, "wait 0.5");
+            Assert.Equal("Ready to charge", popup.RemainTimeLabel.text);
             DM.sFreeHammerADTodayCount.Value = 0;
             popup.Setting();
             TimeSpan left = DateTime.Today.AddDays(1) - HDTime.Time;
