@@ -62,8 +62,8 @@ public class GameManager : MonoBehaviour
 
     void Update()
     {
-        // The rebirth house's mark shows while the first dungeon is past the rebirth stage.
-        bool canRebirth = DM.vDungeonDataList[DungeonType.NormalDungeon1].sDungeonLevel.Value > Common.RebirthStageMinValue;
+        // The rebirth house's mark shows while the first dungeon is at the rebirth stage or past it.
+        bool canRebirth = DM.vDungeonDataList[DungeonType.NormalDungeon1].sDungeonLevel.Value >= Common.RebirthStageMinValue;
         if (TownQuickMenuNotiObjects[8].activeSelf != canRebirth)
         {
             TownQuickMenuNotiObjects[8].SetActive(canRebirth);
@@ -87,7 +87,7 @@ public class GameManager : MonoBehaviour
     /// <summary>
     /// Shows a dungeon party's DPS before and after a change, e.g. "Dungeon 1 DPS 150 → 160".
     /// </summary>
-    public void ShowDPSChange(int before, int after, DungeonType type)
+    public void ShowDPSChange(long before, long after, DungeonType type)
     {
         DPSChangeLabel.text = string.Format(TextManager.instance.GetText("DPSChangeText"), TextManager.instance.GetText("DungeonName" + (int)type), before, after);
         DPSChangeLabel.gameObject.SetActive(true);

@@ -120,9 +120,7 @@ public class HeroLevelUpPopup : HDPopup.PopupBase
             DM.mDungeonObjectList[mDungeonType].DungeonEquipInfoRefresh(false, false, false);
             long afterDPS = DM.mDungeonObjectList[mDungeonType].mLongDPS;
             DM.GM.PartyDPSLabel.text = DM.mDungeonObjectList[mDungeonType].mDPSLabel.text;
-            // The DPS values are cast to int for the change display, so values above the int range
-            // wrap.
-            DM.GM.ShowDPSChange((int)beforeDPS, (int)afterDPS, mDungeonType);
+            DM.GM.ShowDPSChange(beforeDPS, afterDPS, mDungeonType);
 
             HDPopup.PopupManager.instance.GetPopup<TownCommonPopup>(HDDefine.PopupType.TownCommonPopup).Refresh();
 

@@ -51,6 +51,15 @@ namespace Game.Tests
         }
 
         [Fact]
+        public void LevelUpShowsAPartyDPSPastTheIntRange()
+        {
+            // A level 50,000,000 mage gives the first dungeon 2,500,000,400 DPS.
+            OpenHero(Save(1000, 1, 1, 1, 1, 50000000), 0, 0);
+            string screen = Harness.Run("tap HeroLevelUpPopup ClickYesButton", "show");
+            Assert.Contains("DPSChangeLabel: Dungeon 1 DPS 2,500,000,400 -> 2,500,000,410", screen);
+        }
+
+        [Fact]
         public void LevelUpWithTooLittleGoldSpendsNothing()
         {
             OpenHero(Save(299), 0, 1);
