@@ -239,7 +239,7 @@ public class RebirthHousePopup : PopupBase
 		{
 			return;
 		}
-		if (DataManager.instance.vDungeonDataList[HDDefine.DungeonType.NormalDungeon1].sDungeonLevel.Value > Common.RebirthStageMinValue)
+		if (DataManager.instance.vDungeonDataList[HDDefine.DungeonType.NormalDungeon1].sDungeonLevel.Value >= Common.RebirthStageMinValue)
 		{
 			// Cash is stored before any popup opens, because MacroCheckCallback may run later from
 			// UnMacroPopup and reads it then.

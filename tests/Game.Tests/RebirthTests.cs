@@ -82,10 +82,10 @@ namespace Game.Tests
         [Fact]
         public void RebirthBelowTheMinimumStageIsRefused()
         {
-            Open(Save(new[] { 100, 1, 1, 1, 1 }));
+            Open(Save(new[] { 99, 1, 1, 1, 1 }));
             string screen = Harness.Run("tap RebirthHousePopup ClickRebirth", "show", "wait 4");
-            Assert.Contains("ToastLabel: Reach a stage above 100 to rebirth.", screen);
-            Assert.Equal(100, DM.vDungeonDataList[HDDefine.DungeonType.NormalDungeon1].sDungeonLevel.Value);
+            Assert.Contains("ToastLabel: Reach stage 100 to rebirth.", screen);
+            Assert.Equal(99, DM.vDungeonDataList[HDDefine.DungeonType.NormalDungeon1].sDungeonLevel.Value);
         }
 
         [Fact]
