@@ -187,15 +187,14 @@ public class TitleScript : SceneBase {
             {
                 Debug.Log("ExampleStudio Title9");
                     DataManager.instance.TouchBlock(true, true);
-                // The query values are put into the string as they are, with no URL encoding. A
-                // token or logger value containing '&', '=' or spaces would therefore change the
-                // query the server sees.
+                // The token and the logger value are URL-encoded, so '+', '&', '=' or spaces in
+                // them reach the server as they are.
                 string sign_param = string.Format("{0}?uuid={1}&action_count={2}&token={3}&appversion={4}&os={5}&playtime={6}" +
                     "&code={7}&logger={8}&nowcash={9}&getcash={10}&usedcash={11}&buycash={12}&ij={13}&sp={14}&purchase_count={15}" ,
                     Common.commonURL+"sign/", DataManager.instance.UniqueID, DataManager.instance.sActionCount.Value,
-                    DataManager.instance.mServerConfirmToken, Common.Version, Common.DeviceOS,
+                    System.Uri.EscapeDataString(DataManager.instance.mServerConfirmToken), Common.Version, Common.DeviceOS,
                     DataManager.instance.sTotalPlayLongTime.Value,
-                    Model.HDAppCheck.GetCode(), NativeManager.Logger,
+                    Model.HDAppCheck.GetCode(), System.Uri.EscapeDataString(NativeManager.Logger),
                     DataManager.instance.sCash.Value,
                     DataManager.instance.sGetTotalMagicStone.Value ,
                     DataManager.instance.sUseTotalMagicStone.Value,
