@@ -163,9 +163,9 @@ public class LegendForgeItemPopup : HDPopup.PopupBase
 		mObjectIndex = Index;
 		mWeaponInfo = DataManager.instance.mWeaponData.GetWeaponInfo(DataManager.instance.mLegendForgeInfoList[mObjectIndex].nWeaponIndex);
 		mGoldLabel.text = string.Format(Common.numberFormat, DM.sRebirthPoint64.Value);
-		mInventoryGold = DM.sGold.Value;
+		mInventoryGold = DM.sRebirthPoint64.Value;
 		mJewelLabel.text = string.Format(Common.numberFormat, DM.getAttributeGoods(AttributeGoodsType.Stone, mWeaponInfo.mAttributeType));
-		mInventoryCash = DM.sCash.Value;
+		mInventoryCash = DM.getAttributeGoods(AttributeGoodsType.Stone, mWeaponInfo.mAttributeType);
 		mLegendForgeObject.ObjectInit(Index);
 		mLegendForgeData = DataManager.instance.mLegendForgeData.GetData(Index);
 		mLegendForgeData = DataManager.instance.mLegendForgeData.GetData(Index);
