@@ -110,11 +110,13 @@ namespace HDPopup
         }
 
         /// <summary>
-        /// Takes the popup off PopupManager and destroys it.
+        /// Takes the popup off PopupManager, stops it and destroys it, so none of its steps runs
+        /// after the close (the engine destroys it only at the frame's end).
         /// </summary>
         public void ClosePopup()
         {
             PopupManager.instance.RemovePopup(this);
+            gameObject.SetActive(false);
             Destroy(gameObject);
         }
     }

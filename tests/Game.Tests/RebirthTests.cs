@@ -59,7 +59,7 @@ namespace Game.Tests
             float damage = dungeon.mStageDamage;
             Harness.Run("wait 1");
             Assert.Equal(damage, dungeon.mStageDamage);
-            Harness.Run("tap RebirthHousePopup CloseRebirthHousePopup", "wait 1");
+            Harness.Run("back", "wait 1");
             Assert.True(dungeon.mStageDamage > damage);
         }
 
@@ -77,6 +77,9 @@ namespace Game.Tests
             Assert.Equal(3500 + 17210, DM.vBuildingExpList[(int)HDDefine.BuildingType.RebirthLab]);
             Assert.Null(Harness.Popup<RebirthHousePopup>());
             Assert.False(DM.mRebirthingFlag);
+            // The dungeons run on after the rebirth.
+            Harness.Run("wait 10");
+            Assert.True(DM.vDungeonDataList[HDDefine.DungeonType.NormalDungeon1].sDungeonLevel.Value > 1);
         }
 
         [Fact]
