@@ -8,7 +8,7 @@ using Xunit;
 namespace Game.Tests
 {
     /// <summary>
-    /// Issue 5: the free-factory board, its claims, the hammer factory, the offerwall and the ads.
+    /// The free-factory board, its claims, the hammer factory, the offerwall and the ads.
     /// </summary>
     [Collection("Game")]
     public class FactoryTests

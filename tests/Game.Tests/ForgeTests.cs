@@ -7,7 +7,7 @@ using Xunit;
 namespace Game.Tests
 {
     /// <summary>
-    /// Issue 6: the legend forge list, its hammer items, a weapon's detail and buying it.
+    /// The legend forge list, its hammer items, a weapon's detail and buying it.
     /// </summary>
     [Collection("Game")]
     public class ForgeTests

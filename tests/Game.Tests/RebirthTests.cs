@@ -5,7 +5,7 @@ using Xunit;
 namespace Game.Tests
 {
     /// <summary>
-    /// Issue 7: the rebirth house, rebirth, the paid double rebirth and the macro check.
+    /// The rebirth house, rebirth, the paid double rebirth and the macro check.
     /// </summary>
     [Collection("Game")]
     public class RebirthTests

@@ -6,7 +6,7 @@ using Xunit;
 namespace Game.Tests
 {
     /// <summary>
-    /// Issue 9: each Model.Slack push reaches the servers' stand-in.
+    /// Each Model.Slack push reaches the servers' stand-in.
     /// </summary>
     [Collection("Game")]
     public class ReportTests

@@ -4,7 +4,7 @@ using Xunit;
 namespace Game.Tests
 {
     /// <summary>
-    /// Issue 8: the shop opened from a lack-of-cash popup and its purchases.
+    /// The shop opened from a lack-of-cash popup and its purchases.
     /// </summary>
     [Collection("Game")]
     public class StoreTests

@@ -6,7 +6,7 @@ using Xunit;
 namespace Game.Tests
 {
     /// <summary>
-    /// Issue 3: the Title scene's sign-in, its error paths, the back key and entering the game.
+    /// The Title scene's sign-in, its error paths, the back key and entering the game.
     /// </summary>
     [Collection("Game")]
     public class TitleTests

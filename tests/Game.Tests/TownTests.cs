@@ -6,7 +6,7 @@ using Xunit;
 namespace Game.Tests
 {
     /// <summary>
-    /// Issue 4: the Game scene, the hero house and hero level-up.
+    /// The Game scene, the hero house and hero level-up.
     /// </summary>
     [Collection("Game")]
     public class TownTests
