@@ -87,7 +87,7 @@ public class OfferwallPopup2 : HDPopup.PopupBase
         }
         // The base class's close path goes through DeleteMethod, as does CloseGamblePopup, so all
         // closes end in ClosePopup.
-        this.DeleteDelegate = new HDPopup.PopupBase.CloseDelegate(this.DeleteMethod);
+        this.DeleteDelegate = this.DeleteMethod;
     }
 
     protected override void StartPopup()
@@ -134,8 +134,6 @@ public class OfferwallPopup2 : HDPopup.PopupBase
                 this.Sector1TimeLabels[0].ForceText(string.Format(TextManager.instance.GetText("FreeFactoryRemainTimeText"), timeSpan.Minutes, timeSpan.Seconds));
                 this.Sector1PossibleButton[0].SetActive(false);
                 this.Sector1WaitButton[0].SetActive(true);
-                this.Sector1PossibleButton[0].SetActive(false);
-                this.Sector1WaitButton[0].SetActive(true);
             }
         }
         else if (!this.GetPossible1Flag)
@@ -150,22 +148,20 @@ public class OfferwallPopup2 : HDPopup.PopupBase
         // FreeFactoryRemainTimeText while right slots use FreeFactoryRemainTime2Text.
         if (DataManager.instance.sFreeMagicStone2FactoryTodayCount.Value != 0)
         {
-            TimeSpan timeSpan2 = TimeSpan.FromSeconds((DataManager.instance.FreeMagicStone2FactoryWaitDate - HDTime.Time).TotalSeconds);
-            if (timeSpan2.TotalSeconds <= 0.0)
+            TimeSpan timeSpan = TimeSpan.FromSeconds((DataManager.instance.FreeMagicStone2FactoryWaitDate - HDTime.Time).TotalSeconds);
+            if (timeSpan.TotalSeconds <= 0.0)
             {
-                if (this.FactoryBackup1[1] != timeSpan2.Seconds)
+                if (this.FactoryBackup1[1] != timeSpan.Seconds)
                 {
                     this.Sector1PossibleButton[1].SetActive(true);
                     this.Sector1WaitButton[1].SetActive(false);
-                    this.FactoryBackup1[1] = timeSpan2.Seconds;
+                    this.FactoryBackup1[1] = timeSpan.Seconds;
                 }
             }
-            else if (this.FactoryBackup1[1] != timeSpan2.Seconds)
+            else if (this.FactoryBackup1[1] != timeSpan.Seconds)
             {
-                this.FactoryBackup1[1] = timeSpan2.Seconds;
-                this.Sector1TimeLabels[1].ForceText(string.Format(TextManager.instance.GetText("FreeFactoryRemainTime2Text"), timeSpan2.Minutes, timeSpan2.Seconds));
-                this.Sector1PossibleButton[1].SetActive(false);
-                this.Sector1WaitButton[1].SetActive(true);
+                this.FactoryBackup1[1] = timeSpan.Seconds;
+                this.Sector1TimeLabels[1].ForceText(string.Format(TextManager.instance.GetText("FreeFactoryRemainTime2Text"), timeSpan.Minutes, timeSpan.Seconds));
                 this.Sector1PossibleButton[1].SetActive(false);
                 this.Sector1WaitButton[1].SetActive(true);
             }
@@ -179,22 +175,20 @@ public class OfferwallPopup2 : HDPopup.PopupBase
         }
         if (DataManager.instance.sFreeGambleFactoryTodayCount.Value != 0)
         {
-            TimeSpan timeSpan3 = TimeSpan.FromSeconds((DataManager.instance.FreeGambleFactoryWaitDate - HDTime.Time).TotalSeconds);
-            if (timeSpan3.TotalSeconds <= 0.0)
+            TimeSpan timeSpan = TimeSpan.FromSeconds((DataManager.instance.FreeGambleFactoryWaitDate - HDTime.Time).TotalSeconds);
+            if (timeSpan.TotalSeconds <= 0.0)
             {
-                if (this.FactoryBackup2[0] != timeSpan3.Seconds)
+                if (this.FactoryBackup2[0] != timeSpan.Seconds)
                 {
                     this.Sector2PossibleButton[0].SetActive(true);
                     this.Sector2WaitButton[0].SetActive(false);
-                    this.FactoryBackup2[0] = timeSpan3.Seconds;
+                    this.FactoryBackup2[0] = timeSpan.Seconds;
                 }
             }
-            else if (this.FactoryBackup2[0] != timeSpan3.Seconds)
+            else if (this.FactoryBackup2[0] != timeSpan.Seconds)
             {
-                this.FactoryBackup2[0] = timeSpan3.Seconds;
-                this.Sector2TimeLabels[0].ForceText(string.Format(TextManager.instance.GetText("FreeFactoryRemainTimeText"), timeSpan3.Minutes, timeSpan3.Seconds));
-                this.Sector2PossibleButton[0].SetActive(false);
-                this.Sector2WaitButton[0].SetActive(true);
+                this.FactoryBackup2[0] = timeSpan.Seconds;
+                this.Sector2TimeLabels[0].ForceText(string.Format(TextManager.instance.GetText("FreeFactoryRemainTimeText"), timeSpan.Minutes, timeSpan.Seconds));
                 this.Sector2PossibleButton[0].SetActive(false);
                 this.Sector2WaitButton[0].SetActive(true);
             }
@@ -208,22 +202,20 @@ public class OfferwallPopup2 : HDPopup.PopupBase
         }
         if (DataManager.instance.sFreeGamble2FactoryTodayCount.Value != 0)
         {
-            TimeSpan timeSpan4 = TimeSpan.FromSeconds((DataManager.instance.FreeGamble2FactoryWaitDate - HDTime.Time).TotalSeconds);
-            if (timeSpan4.TotalSeconds <= 0.0)
+            TimeSpan timeSpan = TimeSpan.FromSeconds((DataManager.instance.FreeGamble2FactoryWaitDate - HDTime.Time).TotalSeconds);
+            if (timeSpan.TotalSeconds <= 0.0)
             {
-                if (this.FactoryBackup2[1] != timeSpan4.Seconds)
+                if (this.FactoryBackup2[1] != timeSpan.Seconds)
                 {
                     this.Sector2PossibleButton[1].SetActive(true);
                     this.Sector2WaitButton[1].SetActive(false);
-                    this.FactoryBackup2[1] = timeSpan4.Seconds;
+                    this.FactoryBackup2[1] = timeSpan.Seconds;
                 }
             }
-            else if (this.FactoryBackup2[1] != timeSpan4.Seconds)
+            else if (this.FactoryBackup2[1] != timeSpan.Seconds)
             {
-                this.FactoryBackup2[1] = timeSpan4.Seconds;
-                this.Sector2TimeLabels[1].ForceText(string.Format(TextManager.instance.GetText("FreeFactoryRemainTime2Text"), timeSpan4.Minutes, timeSpan4.Seconds));
-                this.Sector2PossibleButton[1].SetActive(false);
-                this.Sector2WaitButton[1].SetActive(true);
+                this.FactoryBackup2[1] = timeSpan.Seconds;
+                this.Sector2TimeLabels[1].ForceText(string.Format(TextManager.instance.GetText("FreeFactoryRemainTime2Text"), timeSpan.Minutes, timeSpan.Seconds));
                 this.Sector2PossibleButton[1].SetActive(false);
                 this.Sector2WaitButton[1].SetActive(true);
             }
@@ -237,22 +229,20 @@ public class OfferwallPopup2 : HDPopup.PopupBase
         }
         if (DataManager.instance.sFreeGoldADTodayCount.Value != 0)
         {
-            TimeSpan timeSpan5 = TimeSpan.FromSeconds((DataManager.instance.FreeGoldADWaitDate - HDTime.Time).TotalSeconds);
-            if (timeSpan5.TotalSeconds <= 0.0)
+            TimeSpan timeSpan = TimeSpan.FromSeconds((DataManager.instance.FreeGoldADWaitDate - HDTime.Time).TotalSeconds);
+            if (timeSpan.TotalSeconds <= 0.0)
             {
-                if (this.FactoryBackup3[0] != timeSpan5.Seconds)
+                if (this.FactoryBackup3[0] != timeSpan.Seconds)
                 {
                     this.Sector3PossibleButton[0].SetActive(true);
                     this.Sector3WaitButton[0].SetActive(false);
-                    this.FactoryBackup3[0] = timeSpan5.Seconds;
+                    this.FactoryBackup3[0] = timeSpan.Seconds;
                 }
             }
-            else if (this.FactoryBackup3[0] != timeSpan5.Seconds)
+            else if (this.FactoryBackup3[0] != timeSpan.Seconds)
             {
-                this.FactoryBackup3[0] = timeSpan5.Seconds;
-                this.Sector3TimeLabels[0].ForceText(string.Format(TextManager.instance.GetText("FreeFactoryRemainTimeText"), timeSpan5.Minutes, timeSpan5.Seconds));
-                this.Sector3PossibleButton[0].SetActive(false);
-                this.Sector3WaitButton[0].SetActive(true);
+                this.FactoryBackup3[0] = timeSpan.Seconds;
+                this.Sector3TimeLabels[0].ForceText(string.Format(TextManager.instance.GetText("FreeFactoryRemainTimeText"), timeSpan.Minutes, timeSpan.Seconds));
                 this.Sector3PossibleButton[0].SetActive(false);
                 this.Sector3WaitButton[0].SetActive(true);
             }
@@ -266,22 +256,20 @@ public class OfferwallPopup2 : HDPopup.PopupBase
         }
         if (DataManager.instance.sFreeGold2ADTodayCount.Value != 0)
         {
-            TimeSpan timeSpan6 = TimeSpan.FromSeconds((DataManager.instance.FreeGold2ADWaitDate - HDTime.Time).TotalSeconds);
-            if (timeSpan6.TotalSeconds <= 0.0)
+            TimeSpan timeSpan = TimeSpan.FromSeconds((DataManager.instance.FreeGold2ADWaitDate - HDTime.Time).TotalSeconds);
+            if (timeSpan.TotalSeconds <= 0.0)
             {
-                if (this.FactoryBackup3[1] != timeSpan6.Seconds)
+                if (this.FactoryBackup3[1] != timeSpan.Seconds)
                 {
                     this.Sector3PossibleButton[1].SetActive(true);
                     this.Sector3WaitButton[1].SetActive(false);
-                    this.FactoryBackup3[1] = timeSpan6.Seconds;
+                    this.FactoryBackup3[1] = timeSpan.Seconds;
                 }
             }
-            else if (this.FactoryBackup3[1] != timeSpan6.Seconds)
+            else if (this.FactoryBackup3[1] != timeSpan.Seconds)
             {
-                this.FactoryBackup3[1] = timeSpan6.Seconds;
-                this.Sector3TimeLabels[1].ForceText(string.Format(TextManager.instance.GetText("FreeFactoryRemainTime2Text"), timeSpan6.Minutes, timeSpan6.Seconds));
-                this.Sector3PossibleButton[1].SetActive(false);
-                this.Sector3WaitButton[1].SetActive(true);
+                this.FactoryBackup3[1] = timeSpan.Seconds;
+                this.Sector3TimeLabels[1].ForceText(string.Format(TextManager.instance.GetText("FreeFactoryRemainTime2Text"), timeSpan.Minutes, timeSpan.Seconds));
                 this.Sector3PossibleButton[1].SetActive(false);
                 this.Sector3WaitButton[1].SetActive(true);
             }
@@ -297,22 +285,20 @@ public class OfferwallPopup2 : HDPopup.PopupBase
         // type.
         if (DataManager.instance.sFreeHammerADTodayCount.Value != 0)
         {
-            TimeSpan timeSpan7 = TimeSpan.FromSeconds((DataManager.instance.FreeHammerADWaitDate - HDTime.Time).TotalSeconds);
-            if (timeSpan7.TotalSeconds <= 0.0)
+            TimeSpan timeSpan = TimeSpan.FromSeconds((DataManager.instance.FreeHammerADWaitDate - HDTime.Time).TotalSeconds);
+            if (timeSpan.TotalSeconds <= 0.0)
             {
-                if (this.FactoryBackup4[0] != timeSpan7.Seconds)
+                if (this.FactoryBackup4[0] != timeSpan.Seconds)
                 {
                     this.Sector4PossibleButton[0].SetActive(true);
                     this.Sector4WaitButton[0].SetActive(false);
-                    this.FactoryBackup4[0] = timeSpan7.Seconds;
+                    this.FactoryBackup4[0] = timeSpan.Seconds;
                 }
             }
-            else if (this.FactoryBackup4[0] != timeSpan7.Seconds)
+            else if (this.FactoryBackup4[0] != timeSpan.Seconds)
             {
-                this.FactoryBackup4[0] = timeSpan7.Seconds;
-                this.Sector4TimeLabels[0].ForceText(string.Format(TextManager.instance.GetText("FreeFactoryRemainTimeText"), timeSpan7.Minutes, timeSpan7.Seconds));
-                this.Sector4PossibleButton[0].SetActive(false);
-                this.Sector4WaitButton[0].SetActive(true);
+                this.FactoryBackup4[0] = timeSpan.Seconds;
+                this.Sector4TimeLabels[0].ForceText(string.Format(TextManager.instance.GetText("FreeFactoryRemainTimeText"), timeSpan.Minutes, timeSpan.Seconds));
                 this.Sector4PossibleButton[0].SetActive(false);
                 this.Sector4WaitButton[0].SetActive(true);
             }
@@ -326,22 +312,20 @@ public class OfferwallPopup2 : HDPopup.PopupBase
         }
         if (DataManager.instance.sFreeHammer2ADTodayCount.Value != 0)
         {
-            TimeSpan timeSpan8 = TimeSpan.FromSeconds((DataManager.instance.FreeHammer2ADWaitDate - HDTime.Time).TotalSeconds);
-            if (timeSpan8.TotalSeconds <= 0.0)
+            TimeSpan timeSpan = TimeSpan.FromSeconds((DataManager.instance.FreeHammer2ADWaitDate - HDTime.Time).TotalSeconds);
+            if (timeSpan.TotalSeconds <= 0.0)
             {
-                if (this.FactoryBackup4[1] != timeSpan8.Seconds)
+                if (this.FactoryBackup4[1] != timeSpan.Seconds)
                 {
                     this.Sector4PossibleButton[1].SetActive(true);
                     this.Sector4WaitButton[1].SetActive(false);
-                    this.FactoryBackup4[1] = timeSpan8.Seconds;
+                    this.FactoryBackup4[1] = timeSpan.Seconds;
                 }
             }
-            else if (this.FactoryBackup4[1] != timeSpan8.Seconds)
+            else if (this.FactoryBackup4[1] != timeSpan.Seconds)
             {
-                this.FactoryBackup4[1] = timeSpan8.Seconds;
-                this.Sector4TimeLabels[1].ForceText(string.Format(TextManager.instance.GetText("FreeFactoryRemainTime2Text"), timeSpan8.Minutes, timeSpan8.Seconds));
-                this.Sector4PossibleButton[1].SetActive(false);
-                this.Sector4WaitButton[1].SetActive(true);
+                this.FactoryBackup4[1] = timeSpan.Seconds;
+                this.Sector4TimeLabels[1].ForceText(string.Format(TextManager.instance.GetText("FreeFactoryRemainTime2Text"), timeSpan.Minutes, timeSpan.Seconds));
                 this.Sector4PossibleButton[1].SetActive(false);
                 this.Sector4WaitButton[1].SetActive(true);
             }
@@ -429,7 +413,7 @@ public class OfferwallPopup2 : HDPopup.PopupBase
         this.FactoryBackup1[1] = timeSpan.Seconds;
         this.Sector1PossibleCountLabels[1].ForceText(string.Format(TextManager.instance.GetText("FreeFactoryPossibleCountText"), DataManager.instance.sFreeMagicStone2FactoryTodayCount.Value, Common.FreeMagicStone2FactoryDailyMaxCount));
         this.FactoryBackup2[0] = 0;
-        TimeSpan timeSpan2 = TimeSpan.FromSeconds((DataManager.instance.FreeGambleFactoryWaitDate - HDTime.Time).TotalSeconds);
+        timeSpan = TimeSpan.FromSeconds((DataManager.instance.FreeGambleFactoryWaitDate - HDTime.Time).TotalSeconds);
         if (DataManager.instance.sFreeGambleFactoryTodayCount.Value == 0)
         {
             this.Sector2TimeLabels[0].ForceText(TextManager.instance.GetText("NextDayVisitText"));
@@ -437,21 +421,21 @@ public class OfferwallPopup2 : HDPopup.PopupBase
             this.Sector2PossibleButton[0].SetActive(false);
             this.Sector2WaitButton[0].SetActive(true);
         }
-        else if (timeSpan2.TotalSeconds <= 0.0)
+        else if (timeSpan.TotalSeconds <= 0.0)
         {
             this.Sector2PossibleButton[0].SetActive(true);
             this.Sector2WaitButton[0].SetActive(false);
         }
         else
         {
-            this.Sector2TimeLabels[0].ForceText(string.Format(TextManager.instance.GetText("FreeFactoryRemainTimeText"), timeSpan2.Minutes, timeSpan2.Seconds));
+            this.Sector2TimeLabels[0].ForceText(string.Format(TextManager.instance.GetText("FreeFactoryRemainTimeText"), timeSpan.Minutes, timeSpan.Seconds));
             this.Sector2PossibleButton[0].SetActive(false);
             this.Sector2WaitButton[0].SetActive(true);
         }
-        this.FactoryBackup2[0] = timeSpan2.Seconds;
+        this.FactoryBackup2[0] = timeSpan.Seconds;
         this.Sector2PossibleCountLabels[0].ForceText(string.Format(TextManager.instance.GetText("FreeFactoryPossibleCountText"), DataManager.instance.sFreeGambleFactoryTodayCount.Value, Common.FreeGambleFactoryDailyMaxCount));
         this.FactoryBackup2[1] = 0;
-        timeSpan2 = TimeSpan.FromSeconds((DataManager.instance.FreeGamble2FactoryWaitDate - HDTime.Time).TotalSeconds);
+        timeSpan = TimeSpan.FromSeconds((DataManager.instance.FreeGamble2FactoryWaitDate - HDTime.Time).TotalSeconds);
         if (DataManager.instance.sFreeGamble2FactoryTodayCount.Value == 0)
         {
             this.Sector2TimeLabels[1].ForceText(TextManager.instance.GetText("NextDayVisitText"));
@@ -459,21 +443,21 @@ public class OfferwallPopup2 : HDPopup.PopupBase
             this.Sector2PossibleButton[1].SetActive(false);
             this.Sector2WaitButton[1].SetActive(true);
         }
-        else if (timeSpan2.TotalSeconds <= 0.0)
+        else if (timeSpan.TotalSeconds <= 0.0)
         {
             this.Sector2PossibleButton[1].SetActive(true);
             this.Sector2WaitButton[1].SetActive(false);
         }
         else
         {
-            this.Sector2TimeLabels[1].ForceText(string.Format(TextManager.instance.GetText("FreeFactoryRemainTime2Text"), timeSpan2.Minutes, timeSpan2.Seconds));
+            this.Sector2TimeLabels[1].ForceText(string.Format(TextManager.instance.GetText("FreeFactoryRemainTime2Text"), timeSpan.Minutes, timeSpan.Seconds));
             this.Sector2PossibleButton[1].SetActive(false);
             this.Sector2WaitButton[1].SetActive(true);
         }
-        this.FactoryBackup2[1] = timeSpan2.Seconds;
+        this.FactoryBackup2[1] = timeSpan.Seconds;
         this.Sector2PossibleCountLabels[1].ForceText(string.Format(TextManager.instance.GetText("FreeFactoryPossibleCountText"), DataManager.instance.sFreeGamble2FactoryTodayCount.Value, Common.FreeGamble2FactoryDailyMaxCount));
         this.FactoryBackup3[0] = 0;
-        TimeSpan timeSpan3 = TimeSpan.FromSeconds((DataManager.instance.FreeGoldADWaitDate - HDTime.Time).TotalSeconds);
+        timeSpan = TimeSpan.FromSeconds((DataManager.instance.FreeGoldADWaitDate - HDTime.Time).TotalSeconds);
         if (DataManager.instance.sFreeGoldADTodayCount.Value == 0)
         {
             this.Sector3TimeLabels[0].ForceText(TextManager.instance.GetText("NextDayVisitText"));
@@ -481,21 +465,21 @@ public class OfferwallPopup2 : HDPopup.PopupBase
             this.Sector3PossibleButton[0].SetActive(false);
             this.Sector3WaitButton[0].SetActive(true);
         }
-        else if (timeSpan3.TotalSeconds <= 0.0)
+        else if (timeSpan.TotalSeconds <= 0.0)
         {
             this.Sector3PossibleButton[0].SetActive(true);
             this.Sector3WaitButton[0].SetActive(false);
         }
         else
         {
-            this.Sector3TimeLabels[0].ForceText(string.Format(TextManager.instance.GetText("FreeFactoryRemainTimeText"), timeSpan3.Minutes, timeSpan3.Seconds));
+            this.Sector3TimeLabels[0].ForceText(string.Format(TextManager.instance.GetText("FreeFactoryRemainTimeText"), timeSpan.Minutes, timeSpan.Seconds));
             this.Sector3PossibleButton[0].SetActive(false);
             this.Sector3WaitButton[0].SetActive(true);
         }
-        this.FactoryBackup3[0] = timeSpan3.Seconds;
+        this.FactoryBackup3[0] = timeSpan.Seconds;
         this.Sector3PossibleCountLabels[0].ForceText(string.Format(TextManager.instance.GetText("FreeFactoryPossibleCountText"), DataManager.instance.sFreeGoldADTodayCount.Value, Common.FreeGoldADDailyMaxCount));
         this.FactoryBackup3[1] = 0;
-        timeSpan3 = TimeSpan.FromSeconds((DataManager.instance.FreeGold2ADWaitDate - HDTime.Time).TotalSeconds);
+        timeSpan = TimeSpan.FromSeconds((DataManager.instance.FreeGold2ADWaitDate - HDTime.Time).TotalSeconds);
         if (DataManager.instance.sFreeGold2ADTodayCount.Value == 0)
         {
             this.Sector3TimeLabels[1].ForceText(TextManager.instance.GetText("NextDayVisitText"));
@@ -503,21 +487,21 @@ public class OfferwallPopup2 : HDPopup.PopupBase
             this.Sector3PossibleButton[1].SetActive(false);
             this.Sector3WaitButton[1].SetActive(true);
         }
-        else if (timeSpan3.TotalSeconds <= 0.0)
+        else if (timeSpan.TotalSeconds <= 0.0)
         {
             this.Sector3PossibleButton[1].SetActive(true);
             this.Sector3WaitButton[1].SetActive(false);
         }
         else
         {
-            this.Sector3TimeLabels[1].ForceText(string.Format(TextManager.instance.GetText("FreeFactoryRemainTime2Text"), timeSpan3.Minutes, timeSpan3.Seconds));
+            this.Sector3TimeLabels[1].ForceText(string.Format(TextManager.instance.GetText("FreeFactoryRemainTime2Text"), timeSpan.Minutes, timeSpan.Seconds));
             this.Sector3PossibleButton[1].SetActive(false);
             this.Sector3WaitButton[1].SetActive(true);
         }
-        this.FactoryBackup3[1] = timeSpan3.Seconds;
+        this.FactoryBackup3[1] = timeSpan.Seconds;
         this.Sector3PossibleCountLabels[1].ForceText(string.Format(TextManager.instance.GetText("FreeFactoryPossibleCountText"), DataManager.instance.sFreeGold2ADTodayCount.Value, Common.FreeGold2ADDailyMaxCount));
         this.FactoryBackup4[0] = 0;
-        TimeSpan timeSpan4 = TimeSpan.FromSeconds((DataManager.instance.FreeHammerADWaitDate - HDTime.Time).TotalSeconds);
+        timeSpan = TimeSpan.FromSeconds((DataManager.instance.FreeHammerADWaitDate - HDTime.Time).TotalSeconds);
         if (DataManager.instance.sFreeHammerADTodayCount.Value == 0)
         {
             this.Sector4TimeLabels[0].ForceText(TextManager.instance.GetText("NextDayVisitText"));
@@ -525,21 +509,21 @@ public class OfferwallPopup2 : HDPopup.PopupBase
             this.Sector4PossibleButton[0].SetActive(false);
             this.Sector4WaitButton[0].SetActive(true);
         }
-        else if (timeSpan4.TotalSeconds <= 0.0)
+        else if (timeSpan.TotalSeconds <= 0.0)
         {
             this.Sector4PossibleButton[0].SetActive(true);
             this.Sector4WaitButton[0].SetActive(false);
         }
         else
         {
-            this.Sector4TimeLabels[0].ForceText(string.Format(TextManager.instance.GetText("FreeFactoryRemainTimeText"), timeSpan4.Minutes, timeSpan4.Seconds));
+            this.Sector4TimeLabels[0].ForceText(string.Format(TextManager.instance.GetText("FreeFactoryRemainTimeText"), timeSpan.Minutes, timeSpan.Seconds));
             this.Sector4PossibleButton[0].SetActive(false);
             this.Sector4WaitButton[0].SetActive(true);
         }
-        this.FactoryBackup4[0] = timeSpan4.Seconds;
+        this.FactoryBackup4[0] = timeSpan.Seconds;
         this.Sector4PossibleCountLabels[0].ForceText(string.Format(TextManager.instance.GetText("FreeFactoryPossibleCountText"), DataManager.instance.sFreeHammerADTodayCount.Value, Common.FreeHammerADDailyMaxCount));
         this.FactoryBackup4[1] = 0;
-        timeSpan4 = TimeSpan.FromSeconds((DataManager.instance.FreeHammer2ADWaitDate - HDTime.Time).TotalSeconds);
+        timeSpan = TimeSpan.FromSeconds((DataManager.instance.FreeHammer2ADWaitDate - HDTime.Time).TotalSeconds);
         if (DataManager.instance.sFreeHammer2ADTodayCount.Value == 0)
         {
             this.Sector4TimeLabels[1].ForceText(TextManager.instance.GetText("NextDayVisitText"));
@@ -547,18 +531,18 @@ public class OfferwallPopup2 : HDPopup.PopupBase
             this.Sector4PossibleButton[1].SetActive(false);
             this.Sector4WaitButton[1].SetActive(true);
         }
-        else if (timeSpan4.TotalSeconds <= 0.0)
+        else if (timeSpan.TotalSeconds <= 0.0)
         {
             this.Sector4PossibleButton[1].SetActive(true);
             this.Sector4WaitButton[1].SetActive(false);
         }
         else
         {
-            this.Sector4TimeLabels[1].ForceText(string.Format(TextManager.instance.GetText("FreeFactoryRemainTime2Text"), timeSpan4.Minutes, timeSpan4.Seconds));
+            this.Sector4TimeLabels[1].ForceText(string.Format(TextManager.instance.GetText("FreeFactoryRemainTime2Text"), timeSpan.Minutes, timeSpan.Seconds));
             this.Sector4PossibleButton[1].SetActive(false);
             this.Sector4WaitButton[1].SetActive(true);
         }
-        this.FactoryBackup4[1] = timeSpan4.Seconds;
+        this.FactoryBackup4[1] = timeSpan.Seconds;
         this.Sector4PossibleCountLabels[1].ForceText(string.Format(TextManager.instance.GetText("FreeFactoryPossibleCountText"), DataManager.instance.sFreeHammer2ADTodayCount.Value, Common.FreeHammer2ADDailyMaxCount));
     }
 
@@ -578,8 +562,8 @@ public class OfferwallPopup2 : HDPopup.PopupBase
     /// </summary>
     public void ClickSector1Left()
     {
-        FreeFactoryResultPopup val = HDPopup.PopupManager.instance.CreatePopup<FreeFactoryResultPopup>(HDDefine.PopupType.FreeFactoryResultPopup);
-        val.Setting(HDDefine.FreeFactoryType.MagicStone);
+        FreeFactoryResultPopup popup = HDPopup.PopupManager.instance.CreatePopup<FreeFactoryResultPopup>(HDDefine.PopupType.FreeFactoryResultPopup);
+        popup.Setting(HDDefine.FreeFactoryType.MagicStone);
         HDAds.instance.InterstitialShow();
     }
 
@@ -590,36 +574,36 @@ public class OfferwallPopup2 : HDPopup.PopupBase
     public void ClickSector1Right()
     {
         this.mRewardType = HDDefine.FreeFactoryType.MagicStone;
-        SelectPopup val = HDPopup.PopupManager.instance.CreatePopup<SelectPopup>(HDDefine.PopupType.SelectPopup);
-        val.Setting(TextManager.instance.GetText("RewardAdTitleText"), TextManager.instance.GetText("RewardAdCommentText"), false, new SelectPopup.ButtonDelegate(this.BonusYes), new SelectPopup.ButtonDelegate(this.BonusNo), true);
+        SelectPopup popup = HDPopup.PopupManager.instance.CreatePopup<SelectPopup>(HDDefine.PopupType.SelectPopup);
+        popup.Setting(TextManager.instance.GetText("RewardAdTitleText"), TextManager.instance.GetText("RewardAdCommentText"), false, this.BonusYes, this.BonusNo, true);
     }
 
     public void ClickSector2Left()
     {
-        FreeFactoryResultPopup val = HDPopup.PopupManager.instance.CreatePopup<FreeFactoryResultPopup>(HDDefine.PopupType.FreeFactoryResultPopup);
-        val.Setting(HDDefine.FreeFactoryType.Gamble);
+        FreeFactoryResultPopup popup = HDPopup.PopupManager.instance.CreatePopup<FreeFactoryResultPopup>(HDDefine.PopupType.FreeFactoryResultPopup);
+        popup.Setting(HDDefine.FreeFactoryType.Gamble);
         HDAds.instance.InterstitialShow();
     }
 
     public void ClickSector2Right()
     {
         this.mRewardType = HDDefine.FreeFactoryType.Gamble;
-        SelectPopup val = HDPopup.PopupManager.instance.CreatePopup<SelectPopup>(HDDefine.PopupType.SelectPopup);
-        val.Setting(TextManager.instance.GetText("RewardAdTitleText"), TextManager.instance.GetText("RewardAdCommentText"), false, new SelectPopup.ButtonDelegate(this.BonusYes), new SelectPopup.ButtonDelegate(this.BonusNo), true);
+        SelectPopup popup = HDPopup.PopupManager.instance.CreatePopup<SelectPopup>(HDDefine.PopupType.SelectPopup);
+        popup.Setting(TextManager.instance.GetText("RewardAdTitleText"), TextManager.instance.GetText("RewardAdCommentText"), false, this.BonusYes, this.BonusNo, true);
     }
 
     public void ClickSector3Left()
     {
-        FreeFactoryResultPopup val = HDPopup.PopupManager.instance.CreatePopup<FreeFactoryResultPopup>(HDDefine.PopupType.FreeFactoryResultPopup);
-        val.Setting(HDDefine.FreeFactoryType.Gold);
+        FreeFactoryResultPopup popup = HDPopup.PopupManager.instance.CreatePopup<FreeFactoryResultPopup>(HDDefine.PopupType.FreeFactoryResultPopup);
+        popup.Setting(HDDefine.FreeFactoryType.Gold);
         HDAds.instance.InterstitialShow();
     }
 
     public void ClickSector3Right()
     {
         this.mRewardType = HDDefine.FreeFactoryType.Gold;
-        SelectPopup val = HDPopup.PopupManager.instance.CreatePopup<SelectPopup>(HDDefine.PopupType.SelectPopup);
-        val.Setting(TextManager.instance.GetText("RewardAdTitleText"), TextManager.instance.GetText("RewardAdCommentText"), false, new SelectPopup.ButtonDelegate(this.BonusYes), new SelectPopup.ButtonDelegate(this.BonusNo), true);
+        SelectPopup popup = HDPopup.PopupManager.instance.CreatePopup<SelectPopup>(HDDefine.PopupType.SelectPopup);
+        popup.Setting(TextManager.instance.GetText("RewardAdTitleText"), TextManager.instance.GetText("RewardAdCommentText"), false, this.BonusYes, this.BonusNo, true);
     }
 
     /// <summary>
@@ -627,16 +611,16 @@ public class OfferwallPopup2 : HDPopup.PopupBase
     /// </summary>
     public void ClickSector4Left()
     {
-        FreeFactoryResultPopup val = HDPopup.PopupManager.instance.CreatePopup<FreeFactoryResultPopup>(HDDefine.PopupType.FreeFactoryResultPopup);
-        val.Setting(HDDefine.FreeFactoryType.Ticket);
+        FreeFactoryResultPopup popup = HDPopup.PopupManager.instance.CreatePopup<FreeFactoryResultPopup>(HDDefine.PopupType.FreeFactoryResultPopup);
+        popup.Setting(HDDefine.FreeFactoryType.Ticket);
         HDAds.instance.InterstitialShow();
     }
 
     public void ClickSector4Right()
     {
         this.mRewardType = HDDefine.FreeFactoryType.Ticket;
-        SelectPopup val = HDPopup.PopupManager.instance.CreatePopup<SelectPopup>(HDDefine.PopupType.SelectPopup);
-        val.Setting(TextManager.instance.GetText("RewardAdTitleText"), TextManager.instance.GetText("RewardAdCommentText"), false, new SelectPopup.ButtonDelegate(this.BonusYes), new SelectPopup.ButtonDelegate(this.BonusNo), true);
+        SelectPopup popup = HDPopup.PopupManager.instance.CreatePopup<SelectPopup>(HDDefine.PopupType.SelectPopup);
+        popup.Setting(TextManager.instance.GetText("RewardAdTitleText"), TextManager.instance.GetText("RewardAdCommentText"), false, this.BonusYes, this.BonusNo, true);
     }
 
     /// <summary>
@@ -685,16 +669,16 @@ public class OfferwallPopup2 : HDPopup.PopupBase
                         // Count and cooldown are checked again here, not just when the button was
                         // shown, because time passes and state can change while the ad plays. If
                         // either check fails, the ad finishes with no reward.
-                        TimeSpan timeSpan4 = TimeSpan.FromSeconds((DataManager.instance.FreeMagicStone2FactoryWaitDate - HDTime.Time).TotalSeconds);
-                        if (DataManager.instance.sFreeMagicStone2FactoryTodayCount.Value != 0 && timeSpan4.TotalSeconds <= 0.0)
+                        TimeSpan timeSpan = TimeSpan.FromSeconds((DataManager.instance.FreeMagicStone2FactoryWaitDate - HDTime.Time).TotalSeconds);
+                        if (DataManager.instance.sFreeMagicStone2FactoryTodayCount.Value != 0 && timeSpan.TotalSeconds <= 0.0)
                         {
                             // Fixed cash payout. With 10, both the GetADCash tally and the cash
                             // balance rise by 10, and the toast shows 10.
-                            int num3 = 10;
+                            int rewardCash = 10;
                             DataManager.instance.sFreeMagicStone2FactoryTodayCount.Value--;
-                            HDPopup.PopupManager.instance.CreateToast(string.Format(TextManager.instance.GetText("FactoryReward7Text"), num3), false);
-                            DataManager.instance.GetADCash += num3;
-                            DataManager.instance.addCash(num3);
+                            HDPopup.PopupManager.instance.CreateToast(string.Format(TextManager.instance.GetText("FactoryReward7Text"), rewardCash), false);
+                            DataManager.instance.GetADCash += rewardCash;
+                            DataManager.instance.addCash(rewardCash);
                             // The second magic stone slot restarts its cooldown from the shared
                             // FreeMagicStoneFactoryRemainTime, counted from the current HDTime.
                             DataManager.instance.FreeMagicStone2FactoryWaitDate = HDTime.Time.AddSeconds(Common.FreeMagicStoneFactoryRemainTime);
@@ -709,8 +693,8 @@ public class OfferwallPopup2 : HDPopup.PopupBase
                         }
                     case HDDefine.FreeFactoryType.Gamble:
                         {
-                        TimeSpan timeSpan2 = TimeSpan.FromSeconds((DataManager.instance.FreeGamble2FactoryWaitDate - HDTime.Time).TotalSeconds);
-                        if (DataManager.instance.sFreeGamble2FactoryTodayCount.Value != 0 && timeSpan2.TotalSeconds <= 0.0)
+                        TimeSpan timeSpan = TimeSpan.FromSeconds((DataManager.instance.FreeGamble2FactoryWaitDate - HDTime.Time).TotalSeconds);
+                        if (DataManager.instance.sFreeGamble2FactoryTodayCount.Value != 0 && timeSpan.TotalSeconds <= 0.0)
                         {
                             DataManager.instance.sFreeGamble2FactoryTodayCount.Value--;
                             // The lottery index picks both the ticket grade and the amount from
@@ -743,8 +727,8 @@ public class OfferwallPopup2 : HDPopup.PopupBase
                         }
                     case HDDefine.FreeFactoryType.Gold:
                         {
-                        TimeSpan timeSpan3 = TimeSpan.FromSeconds((DataManager.instance.FreeGold2ADWaitDate - HDTime.Time).TotalSeconds);
-                        if (DataManager.instance.sFreeGold2ADTodayCount.Value != 0 && timeSpan3.TotalSeconds <= 0.0)
+                        TimeSpan timeSpan = TimeSpan.FromSeconds((DataManager.instance.FreeGold2ADWaitDate - HDTime.Time).TotalSeconds);
+                        if (DataManager.instance.sFreeGold2ADTodayCount.Value != 0 && timeSpan.TotalSeconds <= 0.0)
                         {
                             DataManager.instance.sFreeGold2ADTodayCount.Value--;
                             DataManager.instance.addGold(Common.FreeGold2ADRewardValue);
