@@ -100,25 +100,12 @@ public class FreeFactoryResultPopup : HDPopup.PopupBase
         switch(mType)
         {
             case HDDefine.FreeFactoryType.MagicStone:
-                TimeSpan tempSpan11 = TimeSpan.FromSeconds((DataManager.instance.FreeMagicStoneFactoryWaitDate - HDTime.Time).TotalSeconds);
+                TimeSpan magicStoneSpan = TimeSpan.FromSeconds((DataManager.instance.FreeMagicStoneFactoryWaitDate - HDTime.Time).TotalSeconds);
                 // A claim needs both a remaining daily count and an elapsed wait. If either fails,
                 // nothing is granted, but the animation still runs with whatever label text was
                 // set before.
-                if (DataManager.instance.sFreeMagicStoneFactoryTodayCount.Value != 0 && tempSpan11.TotalSeconds <= 0)
+                if (DataManager.instance.sFreeMagicStoneFactoryTodayCount.Value != 0 && magicStoneSpan.TotalSeconds <= 0)
                 {
-                    // magic_count is worked out but never read. The granted amount always comes
-                    // from FreeMagicRewardValue[0].
-                    int magic_count = 20;
-                    magic_count -= DataManager.instance.sFreeMagicStoneFactoryTodayCount.Value;
-                    if (magic_count < 6)
-                    {
-                        magic_count = magic_count;
-                    }
-                    else
-                    {
-                        magic_count = 5;
-                    }
-
                     int magic_value = Common.FreeMagicRewardValue[0];
                     // Count, cash, wait date and save happen together, so a crash after the save
                     // cannot grant the same claim twice.
@@ -129,7 +116,6 @@ public class FreeFactoryResultPopup : HDPopup.PopupBase
                     DataManager.instance.SaveDataFile();
 
                     TitleLabel.ForceText(HDTextLanguage.TextManager.instance.GetText("Common_MagicStone"));
-                    magic_value = Common.FreeMagicRewardValue[0];
                     CountLabel.ForceText(string.Format(Common.numberFormat, magic_value));
 
                     DataManager.instance.FreeMagicStoneICount++;
@@ -137,8 +123,8 @@ public class FreeFactoryResultPopup : HDPopup.PopupBase
                 break;
             case HDDefine.FreeFactoryType.Gamble:
 
-                TimeSpan tempSpan21 = TimeSpan.FromSeconds((DataManager.instance.FreeGambleFactoryWaitDate - HDTime.Time).TotalSeconds);
-                if (DataManager.instance.sFreeGambleFactoryTodayCount.Value != 0 && tempSpan21.TotalSeconds <= 0)
+                TimeSpan gambleSpan = TimeSpan.FromSeconds((DataManager.instance.FreeGambleFactoryWaitDate - HDTime.Time).TotalSeconds);
+                if (DataManager.instance.sFreeGambleFactoryTodayCount.Value != 0 && gambleSpan.TotalSeconds <= 0)
                 {
                     DataManager.instance.sFreeGambleFactoryTodayCount.Value--;
 
@@ -175,8 +161,8 @@ public class FreeFactoryResultPopup : HDPopup.PopupBase
                 break;
             case HDDefine.FreeFactoryType.Gold:
 
-                TimeSpan tempSpan = TimeSpan.FromSeconds((DataManager.instance.FreeGoldADWaitDate - HDTime.Time).TotalSeconds);
-                if (DataManager.instance.sFreeGoldADTodayCount.Value != 0 && tempSpan.TotalSeconds <= 0)
+                TimeSpan goldSpan = TimeSpan.FromSeconds((DataManager.instance.FreeGoldADWaitDate - HDTime.Time).TotalSeconds);
+                if (DataManager.instance.sFreeGoldADTodayCount.Value != 0 && goldSpan.TotalSeconds <= 0)
                 {
                     DataManager.instance.sFreeGoldADTodayCount.Value--;
                     DataManager.instance.addGold(Common.FreeGoldADRewardValue);
@@ -190,10 +176,10 @@ public class FreeFactoryResultPopup : HDPopup.PopupBase
                 break;
             case HDDefine.FreeFactoryType.Ticket:
 
-                TimeSpan tempSpan1 = TimeSpan.FromSeconds((DataManager.instance.FreeHammerADWaitDate - HDTime.Time).TotalSeconds);
+                TimeSpan hammerSpan = TimeSpan.FromSeconds((DataManager.instance.FreeHammerADWaitDate - HDTime.Time).TotalSeconds);
                 // A hammer claim only adds one charge to the gauge. The daily count drops only
                 // when the gauge completes below.
-                if (DataManager.instance.sFreeHammerADTodayCount.Value != 0 && tempSpan1.TotalSeconds <= 0)
+                if (DataManager.instance.sFreeHammerADTodayCount.Value != 0 && hammerSpan.TotalSeconds <= 0)
                 {
                     DataManager.instance.sFreeHammerADFinishCount.Value ++;
                     DataManager.instance.FreeHammerADWaitDate = HDTime.Time.AddSeconds(Common.FreeHammerADRemainTime);
@@ -302,7 +288,7 @@ public class FreeFactoryResultPopup : HDPopup.PopupBase
                     HammerButton.SetActive(false);
                     GetButton.SetActive(true);
                     CountLabel.gameObject.SetActive(true);
-                    CountLabel.ForceText(string.Format("x1"));
+                    CountLabel.ForceText("x1");
                 }
                 else
                 {
