@@ -67,11 +67,11 @@ public class FreeHammerFactoryPopup : HDPopup.PopupBase
 
         if(DataManager.instance.sFreeHammerADTodayCount.Value == 0)
         {
-            TimeSpan tempSpan3 = NextDay - HDTime.Time;
-            RemainTimeLabel.ForceText(string.Format(HDTextLanguage.TextManager.instance.GetText("FactoryReward10Text"), tempSpan3.Hours, tempSpan3.Minutes, tempSpan3.Seconds));
+            TimeSpan timeSpan = NextDay - HDTime.Time;
+            RemainTimeLabel.ForceText(string.Format(HDTextLanguage.TextManager.instance.GetText("FactoryReward10Text"), timeSpan.Hours, timeSpan.Minutes, timeSpan.Seconds));
             // SecondBackup holds the last shown second, so UpdatePopup rewrites the label only
             // when the second changes.
-            SecondBackup = tempSpan3.Seconds;
+            SecondBackup = timeSpan.Seconds;
 
             // Grey colours mark the charge button as unavailable, while white marks it as ready.
             // All three button states share one colour so hovering does not reveal a different
@@ -86,8 +86,8 @@ public class FreeHammerFactoryPopup : HDPopup.PopupBase
         }
         else
         {
-            TimeSpan tempSpan3 = TimeSpan.FromSeconds((DataManager.instance.FreeHammerADWaitDate - HDTime.Time).TotalSeconds);
-            if (tempSpan3.TotalSeconds <= 0)
+            TimeSpan timeSpan = TimeSpan.FromSeconds((DataManager.instance.FreeHammerADWaitDate - HDTime.Time).TotalSeconds);
+            if (timeSpan.TotalSeconds <= 0)
             {
                 RemainTimeLabel.ForceText(HDTextLanguage.TextManager.instance.GetText("FactoryReward11Text"));
 
@@ -101,8 +101,8 @@ public class FreeHammerFactoryPopup : HDPopup.PopupBase
             }
             else
             {
-                RemainTimeLabel.ForceText(string.Format(HDTextLanguage.TextManager.instance.GetText("FactoryReward4Text"), tempSpan3.Minutes, tempSpan3.Seconds));
-                SecondBackup = tempSpan3.Seconds;
+                RemainTimeLabel.ForceText(string.Format(HDTextLanguage.TextManager.instance.GetText("FactoryReward4Text"), timeSpan.Minutes, timeSpan.Seconds));
+                SecondBackup = timeSpan.Seconds;
 
                 ButtonSprite.color = HDUtil.hexToColor("777777");
                 buttonObject.defaultColor = ButtonSprite.color;
@@ -142,20 +142,20 @@ public class FreeHammerFactoryPopup : HDPopup.PopupBase
     {
         if (DataManager.instance.sFreeHammerADTodayCount.Value == 0)
         {
-            TimeSpan tempSpan2 = NextDay - HDTime.Time;
-            if (SecondBackup != tempSpan2.Seconds)
+            TimeSpan timeSpan = NextDay - HDTime.Time;
+            if (SecondBackup != timeSpan.Seconds)
             {
-                SecondBackup = tempSpan2.Seconds;
-                RemainTimeLabel.ForceText(string.Format(HDTextLanguage.TextManager.instance.GetText("FactoryReward10Text"), tempSpan2.Hours, tempSpan2.Minutes, tempSpan2.Seconds));
+                SecondBackup = timeSpan.Seconds;
+                RemainTimeLabel.ForceText(string.Format(HDTextLanguage.TextManager.instance.GetText("FactoryReward10Text"), timeSpan.Hours, timeSpan.Minutes, timeSpan.Seconds));
             }
         }
         else
         {
-            TimeSpan tempSpan = TimeSpan.FromSeconds((DataManager.instance.FreeHammerADWaitDate - HDTime.Time).TotalSeconds);
+            TimeSpan timeSpan = TimeSpan.FromSeconds((DataManager.instance.FreeHammerADWaitDate - HDTime.Time).TotalSeconds);
 
             // SecondBackup != -1 makes the "ready" label and white colour run once, when the wait
             // ends. After that, SecondBackup holds -1, which no running countdown shows.
-            if (tempSpan.TotalSeconds <= 0 && SecondBackup != -1)
+            if (timeSpan.TotalSeconds <= 0 && SecondBackup != -1)
             {
                 RemainTimeLabel.ForceText(HDTextLanguage.TextManager.instance.GetText("FactoryReward11Text"));
                 SecondBackup = -1;
@@ -167,10 +167,10 @@ public class FreeHammerFactoryPopup : HDPopup.PopupBase
             }
             else
             {
-                if (tempSpan.TotalSeconds > 0 && SecondBackup != tempSpan.Seconds)
+                if (timeSpan.TotalSeconds > 0 && SecondBackup != timeSpan.Seconds)
                 {
-                    RemainTimeLabel.ForceText(string.Format(HDTextLanguage.TextManager.instance.GetText("FactoryReward4Text"), tempSpan.Minutes, tempSpan.Seconds));
-                    SecondBackup = tempSpan.Seconds;
+                    RemainTimeLabel.ForceText(string.Format(HDTextLanguage.TextManager.instance.GetText("FactoryReward4Text"), timeSpan.Minutes, timeSpan.Seconds));
+                    SecondBackup = timeSpan.Seconds;
                 }
             }
         }
@@ -203,10 +203,7 @@ public class FreeHammerFactoryPopup : HDPopup.PopupBase
             DM.sFreeHammerADFinishCount.Value = 0;
             DataManager.instance.sFreeHammerADTodayCount.Value--;
 
-            // The weights 90, 9 and 1 give tier 3, 4 and 5 hammers.
-            int[] lottery = new int[3] { 90, 9, 1 };
-
-            int per = DM.GetLottery(lottery);
+            int per = DM.GetLottery(Common.FreeHammerInterstitialADPer);
             switch (per)
             {
                 case 0:
@@ -230,8 +227,8 @@ public class FreeHammerFactoryPopup : HDPopup.PopupBase
         }
         else
         {
-            TimeSpan tempSpan1 = TimeSpan.FromSeconds((DataManager.instance.FreeHammerADWaitDate - HDTime.Time).TotalSeconds);
-            if (DataManager.instance.sFreeHammerADTodayCount.Value != 0 && tempSpan1.TotalSeconds <= 0)
+            TimeSpan timeSpan = TimeSpan.FromSeconds((DataManager.instance.FreeHammerADWaitDate - HDTime.Time).TotalSeconds);
+            if (DataManager.instance.sFreeHammerADTodayCount.Value != 0 && timeSpan.TotalSeconds <= 0)
             {
                 DM.sFreeHammerADFinishCount.Value++;
                 DataManager.instance.FreeHammerADWaitDate = HDTime.Time.AddSeconds(Common.FreeHammerADRemainTime);
