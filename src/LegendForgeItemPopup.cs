@@ -84,9 +84,9 @@ public class LegendForgeItemPopup : HDPopup.PopupBase
 	[SerializeField]
 	public UISprite mParentAttributeStone;
 
-	private long mInventoryGold;
+	private long mInventoryRebirthPoint;
 
-	private long mInventoryCash;
+	private long mInventoryStone;
 
 	private StringBuilder sb;
 
@@ -140,17 +140,17 @@ public class LegendForgeItemPopup : HDPopup.PopupBase
 		{
 			return;
 		}
-		if (mInventoryGold != DM.sRebirthPoint64.Value)
+		if (mInventoryRebirthPoint != DM.sRebirthPoint64.Value)
 		{
 			mGoldLabel.text = string.Format(Common.numberFormat, DM.sRebirthPoint64.Value);
-			mInventoryGold = DM.sRebirthPoint64.Value;
+			mInventoryRebirthPoint = DM.sRebirthPoint64.Value;
 		}
 		// The second label tracks the attribute stone of this weapon's attribute type, so it can
 		// only run after Setting has assigned mWeaponInfo.
-		if (mInventoryCash != DM.getAttributeGoods(AttributeGoodsType.Stone, mWeaponInfo.mAttributeType))
+		if (mInventoryStone != DM.getAttributeGoods(AttributeGoodsType.Stone, mWeaponInfo.mAttributeType))
 		{
 			mJewelLabel.text = string.Format(Common.numberFormat, DM.getAttributeGoods(AttributeGoodsType.Stone, mWeaponInfo.mAttributeType));
-			mInventoryCash = DM.getAttributeGoods(AttributeGoodsType.Stone, mWeaponInfo.mAttributeType);
+			mInventoryStone = DM.getAttributeGoods(AttributeGoodsType.Stone, mWeaponInfo.mAttributeType);
 		}
 	}
 
@@ -163,11 +163,10 @@ public class LegendForgeItemPopup : HDPopup.PopupBase
 		mObjectIndex = Index;
 		mWeaponInfo = DataManager.instance.mWeaponData.GetWeaponInfo(DataManager.instance.mLegendForgeInfoList[mObjectIndex].nWeaponIndex);
 		mGoldLabel.text = string.Format(Common.numberFormat, DM.sRebirthPoint64.Value);
-		mInventoryGold = DM.sRebirthPoint64.Value;
+		mInventoryRebirthPoint = DM.sRebirthPoint64.Value;
 		mJewelLabel.text = string.Format(Common.numberFormat, DM.getAttributeGoods(AttributeGoodsType.Stone, mWeaponInfo.mAttributeType));
-		mInventoryCash = DM.getAttributeGoods(AttributeGoodsType.Stone, mWeaponInfo.mAttributeType);
+		mInventoryStone = DM.getAttributeGoods(AttributeGoodsType.Stone, mWeaponInfo.mAttributeType);
 		mLegendForgeObject.ObjectInit(Index);
-		mLegendForgeData = DataManager.instance.mLegendForgeData.GetData(Index);
 		mLegendForgeData = DataManager.instance.mLegendForgeData.GetData(Index);
 		mNameLabel.text = TextManager.instance.GetText(mWeaponInfo.mName);
 		switch (mWeaponInfo.mGrade)
@@ -205,15 +204,15 @@ public class LegendForgeItemPopup : HDPopup.PopupBase
 		mExpSlider.value = 1f;
 		// Displayed DPS is mean attack divided by mean attack speed, e.g. attack 100~200 and speed
 		// 1.0~2.0 give 150 / 1.5 = 100. Integer division drops the half in the attack mean.
-		int num = (mWeaponInfo.mAtt.Min + mWeaponInfo.mAtt.Max) / 2;
-		float num2 = (mWeaponInfo.mAttSpeed.Min + mWeaponInfo.mAttSpeed.Max) * 0.5f;
-		mDPSValueLabel.text = string.Format(Common.numberFormat, (long)((float)num / num2));
+		int attack = (mWeaponInfo.mAtt.Min + mWeaponInfo.mAtt.Max) / 2;
+		float attackSpeed = (mWeaponInfo.mAttSpeed.Min + mWeaponInfo.mAttSpeed.Max) * 0.5f;
+		mDPSValueLabel.text = string.Format(Common.numberFormat, (long)(attack / attackSpeed));
 		mAttackValueLabel.text = string.Format("{0}~{1}", mWeaponInfo.mAtt.Min, mWeaponInfo.mAtt.Max);
 		mAttackSpeedValueLabel.text = string.Format("{0}~{1}", mWeaponInfo.mAttSpeed.Min, mWeaponInfo.mAttSpeed.Max);
-		int num3 = (mWeaponInfo.mCriticalPercent.Min + mWeaponInfo.mCriticalPercent.Max) / 2;
-		mCriticalPercentValueLabel.text = string.Format(Common.PercentFormat, num3);
-		int num4 = (mWeaponInfo.mCritical.Min + mWeaponInfo.mCritical.Max) / 2;
-		mCriticalValueLabel.text = string.Format("+{0}%", num4);
+		int criticalPercent = (mWeaponInfo.mCriticalPercent.Min + mWeaponInfo.mCriticalPercent.Max) / 2;
+		mCriticalPercentValueLabel.text = string.Format(Common.PercentFormat, criticalPercent);
+		int critical = (mWeaponInfo.mCritical.Min + mWeaponInfo.mCritical.Max) / 2;
+		mCriticalValueLabel.text = string.Format("+{0}%", critical);
 		mSPointLabel.ForceText(string.Format(Common.numberFormat, mLegendForgeData.nCost.Value));
 		// Entry 0 is always buyable. Any other entry is locked unless all three condition slots
 		// pass, and an unused slot fails ConditionCheck only if its open type is neither GetCount
@@ -253,20 +252,20 @@ public class LegendForgeItemPopup : HDPopup.PopupBase
 	/// </summary>
 	private int GetConditionCount()
 	{
-		int num = 0;
+		int count = 0;
 		if (mLegendForgeData.nConditionValue1 != -1 && mLegendForgeData.nTarget1 != 0)
 		{
-			num++;
+			count++;
 		}
 		if (mLegendForgeData.nConditionValue2 != -1 && mLegendForgeData.nTarget2 != 0)
 		{
-			num++;
+			count++;
 		}
 		if (mLegendForgeData.nConditionValue3 != -1 && mLegendForgeData.nTarget3 != 0)
 		{
-			num++;
+			count++;
 		}
-		return num;
+		return count;
 	}
 
 	/// <summary>
@@ -277,35 +276,34 @@ public class LegendForgeItemPopup : HDPopup.PopupBase
 	private void ConditionStringSet(int index)
 	{
 		LegendForgeOpenType legendForgeOpenType = LegendForgeOpenType.GetCount;
-		int num = 0;
+		int conditionValue = 0;
 		int weaponIndex = 0;
 		switch (index)
 		{
 		case 0:
 			legendForgeOpenType = mLegendForgeData.eOpenType1;
-			num = mLegendForgeData.nConditionValue1;
+			conditionValue = mLegendForgeData.nConditionValue1;
 			weaponIndex = mLegendForgeData.nTarget1;
 			break;
 		case 1:
 			legendForgeOpenType = mLegendForgeData.eOpenType2;
-			num = mLegendForgeData.nConditionValue2;
+			conditionValue = mLegendForgeData.nConditionValue2;
 			weaponIndex = mLegendForgeData.nTarget2;
 			break;
 		case 2:
 			legendForgeOpenType = mLegendForgeData.eOpenType3;
-			num = mLegendForgeData.nConditionValue3;
+			conditionValue = mLegendForgeData.nConditionValue3;
 			weaponIndex = mLegendForgeData.nTarget3;
 			break;
 		}
 		// Skips the slot only when both value and target are unset, whereas GetConditionCount
 		// skips it when either one is unset.
-		if (num == -1 && weaponIndex == 0)
+		if (conditionValue == -1 && weaponIndex == 0)
 		{
 			return;
 		}
 		sb.Remove(0, sb.Length);
-		bool flag = ConditionCheck(index);
-		if (!flag)
+		if (!ConditionCheck(index))
 		{
 			sb.Append("[ff4532]");
 		}
@@ -316,10 +314,10 @@ public class LegendForgeItemPopup : HDPopup.PopupBase
 		switch (legendForgeOpenType)
 		{
 		case LegendForgeOpenType.GetCount:
-			sb.Append(string.Format(TextManager.instance.GetText("LegendItemPopup_Condition1Text"), DM.mLegendForgeData.GetWeaponNo(weaponIndex), TextManager.instance.GetText(DM.mWeaponData.GetWeaponInfo(weaponIndex).mName), num, DataManager.instance.GetLegendForgeItemNow(weaponIndex, legendForgeOpenType)));
+			sb.Append(string.Format(TextManager.instance.GetText("LegendItemPopup_Condition1Text"), DM.mLegendForgeData.GetWeaponNo(weaponIndex), TextManager.instance.GetText(DM.mWeaponData.GetWeaponInfo(weaponIndex).mName), conditionValue, DataManager.instance.GetLegendForgeItemNow(weaponIndex, legendForgeOpenType)));
 			break;
 		case LegendForgeOpenType.Reinforce:
-			sb.Append(string.Format(TextManager.instance.GetText("LegendItemPopup_Condition2Text"), DM.mLegendForgeData.GetWeaponNo(weaponIndex), TextManager.instance.GetText(DM.mWeaponData.GetWeaponInfo(weaponIndex).mName), num, DataManager.instance.GetLegendForgeItemNow(weaponIndex, legendForgeOpenType)));
+			sb.Append(string.Format(TextManager.instance.GetText("LegendItemPopup_Condition2Text"), DM.mLegendForgeData.GetWeaponNo(weaponIndex), TextManager.instance.GetText(DM.mWeaponData.GetWeaponInfo(weaponIndex).mName), conditionValue, DataManager.instance.GetLegendForgeItemNow(weaponIndex, legendForgeOpenType)));
 			break;
 		}
 		sb.Append("[-]");
@@ -364,36 +362,36 @@ public class LegendForgeItemPopup : HDPopup.PopupBase
 	private bool ConditionCheck(int index)
 	{
 		LegendForgeOpenType legendForgeOpenType = LegendForgeOpenType.GetCount;
-		int num = 0;
+		int conditionValue = 0;
 		int weaponIndex = 0;
 		switch (index)
 		{
 		case 0:
 			legendForgeOpenType = mLegendForgeData.eOpenType1;
-			num = mLegendForgeData.nConditionValue1;
+			conditionValue = mLegendForgeData.nConditionValue1;
 			weaponIndex = mLegendForgeData.nTarget1;
 			break;
 		case 1:
 			legendForgeOpenType = mLegendForgeData.eOpenType2;
-			num = mLegendForgeData.nConditionValue2;
+			conditionValue = mLegendForgeData.nConditionValue2;
 			weaponIndex = mLegendForgeData.nTarget2;
 			break;
 		case 2:
 			legendForgeOpenType = mLegendForgeData.eOpenType3;
-			num = mLegendForgeData.nConditionValue3;
+			conditionValue = mLegendForgeData.nConditionValue3;
 			weaponIndex = mLegendForgeData.nTarget3;
 			break;
 		}
 		switch (legendForgeOpenType)
 		{
 		case LegendForgeOpenType.GetCount:
-			if (DataManager.instance.GetLegendForgeItemNow(weaponIndex, legendForgeOpenType) >= num)
+			if (DataManager.instance.GetLegendForgeItemNow(weaponIndex, legendForgeOpenType) >= conditionValue)
 			{
 				return true;
 			}
 			return false;
 		case LegendForgeOpenType.Reinforce:
-			if (DataManager.instance.GetLegendForgeItemNow(weaponIndex, legendForgeOpenType) >= num)
+			if (DataManager.instance.GetLegendForgeItemNow(weaponIndex, legendForgeOpenType) >= conditionValue)
 			{
 				return true;
 			}
@@ -437,9 +435,9 @@ public class LegendForgeItemPopup : HDPopup.PopupBase
 				DataManager.instance.useRebirthPoint(mLegendForgeData.nCost.Value);
 				DataManager.instance.useAttributeGoods(AttributeGoodsType.Stone, mWeaponInfo.mAttributeType, mLegendForgeData.nNeedAttributeStone);
 				DataManager.instance.BuidingExpUp(BuildingType.LegendLab, Common.LegendLabPoint_Gamble3);
-				int num = DataManager.instance.AddGambleItem(mNowGambleUO);
+				int inventoryIndex = DataManager.instance.AddGambleItem(mNowGambleUO);
 				CombinationResultPopup combinationResultPopup = HDPopup.PopupManager.instance.CreatePopup<CombinationResultPopup>(PopupType.CombinationResultPopup);
-				combinationResultPopup.Setting(num, ItemGambleType.Legend);
+				combinationResultPopup.Setting(inventoryIndex, ItemGambleType.Legend);
 				combinationResultPopup.mLegendIndex = mWeaponInfo.mIndex;
 				// This table is indexed by grade minus three, so it assumes only grades of value
 				// three or higher reach this branch.
@@ -474,8 +472,8 @@ public class LegendForgeItemPopup : HDPopup.PopupBase
 			}
 			case -1:
 			{
-				SelectPopup selectPopup2 = HDPopup.PopupManager.instance.CreatePopup<SelectPopup>(PopupType.SelectPopup);
-				selectPopup2.Setting(TextManager.instance.GetText("NetworkErrorTitleText"), TextManager.instance.GetText("NetworkErrorCommentText"), isPlayCancel: true, ErrorCallback, null, false);
+				SelectPopup selectPopup = HDPopup.PopupManager.instance.CreatePopup<SelectPopup>(PopupType.SelectPopup);
+				selectPopup.Setting(TextManager.instance.GetText("NetworkErrorTitleText"), TextManager.instance.GetText("NetworkErrorCommentText"), isPlayCancel: true, ErrorCallback, null, false);
 				break;
 			}
 			case -2:
@@ -487,8 +485,8 @@ public class LegendForgeItemPopup : HDPopup.PopupBase
 				// rejected for a mismatch.
 				DataManager.instance.sActionCount.Value = int.Parse(jsonData["action_count"].ToString());
 				DataManager.instance.SaveDataFile();
-				SelectPopup selectPopup3 = HDPopup.PopupManager.instance.CreatePopup<SelectPopup>(PopupType.SelectPopup);
-				selectPopup3.Setting(TextManager.instance.GetText("AbusingTitleText"), TextManager.instance.GetText("AbusingCommentText"), isPlayCancel: true, AbusingCheckYes, null, true);
+				SelectPopup selectPopup = HDPopup.PopupManager.instance.CreatePopup<SelectPopup>(PopupType.SelectPopup);
+				selectPopup.Setting(TextManager.instance.GetText("AbusingTitleText"), TextManager.instance.GetText("AbusingCommentText"), isPlayCancel: true, AbusingCheckYes, null, true);
 				break;
 			}
 			case -4:

@@ -35,7 +35,7 @@ public class LegendForgePopup : HDPopup.PopupBase
 
 	private DataManager DM;
 
-	private long mInventoryGold;
+	private long mInventoryRebirthPoint;
 
 	private long mInventoryCash;
 
@@ -48,7 +48,7 @@ public class LegendForgePopup : HDPopup.PopupBase
 	/// </summary>
 	private int LegendForgeCellIndex = 2;
 
-	private int sItemInventoryValue = 2;
+	private int LegendForgeCellIndexMax = 2;
 
 	protected override void InitializePopup()
 	{
@@ -88,16 +88,16 @@ public class LegendForgePopup : HDPopup.PopupBase
 	/// <summary>
 	/// Recycles cells while scrolling. When the content moves past a row, the top cell is moved
 	/// down seven cell heights and given the next data index. Scrolling back reverses this, and the
-	/// loops stop at the upper limit sItemInventoryValue or the floor of 2.
+	/// loops stop at the upper limit LegendForgeCellIndexMax or the floor of 2.
 	/// </summary>
 	protected override void UpdatePopup()
 	{
-		if (LegendForgeTrans.localPosition.y > (float)LegendForgeCellIndex * LegendForgeCellSize.y && sItemInventoryValue > LegendForgeCellIndex)
+		if (LegendForgeTrans.localPosition.y > LegendForgeCellIndex * LegendForgeCellSize.y && LegendForgeCellIndexMax > LegendForgeCellIndex)
 		{
-			InvenCellPlusMinus = Mathf.CeilToInt((LegendForgeTrans.localPosition.y - (float)LegendForgeCellIndex * LegendForgeCellSize.y) / LegendForgeCellSize.y);
+			InvenCellPlusMinus = Mathf.CeilToInt((LegendForgeTrans.localPosition.y - LegendForgeCellIndex * LegendForgeCellSize.y) / LegendForgeCellSize.y);
 			for (int i = 0; i < InvenCellPlusMinus; i++)
 			{
-				if (sItemInventoryValue == LegendForgeCellIndex)
+				if (LegendForgeCellIndexMax == LegendForgeCellIndex)
 				{
 					break;
 				}
@@ -123,21 +123,21 @@ public class LegendForgePopup : HDPopup.PopupBase
 			{
 				return;
 			}
-			if (LegendForgeTrans.localPosition.y < (float)(LegendForgeCellIndex - 1) * LegendForgeCellSize.y)
+			if (LegendForgeTrans.localPosition.y < (LegendForgeCellIndex - 1) * LegendForgeCellSize.y)
 			{
-				InvenCellPlusMinus = Mathf.CeilToInt(((float)(LegendForgeCellIndex - 1) * LegendForgeCellSize.y - LegendForgeTrans.localPosition.y) / LegendForgeCellSize.y);
+				InvenCellPlusMinus = Mathf.CeilToInt(((LegendForgeCellIndex - 1) * LegendForgeCellSize.y - LegendForgeTrans.localPosition.y) / LegendForgeCellSize.y);
 				for (int j = 0; j < InvenCellPlusMinus; j++)
 				{
 					if (LegendForgeCellIndex == 2)
 					{
 						break;
 					}
-					LegendItemCell legendItemCell2 = vLegendItemCell[(LegendForgeCellIndex + 4) % 7];
-					Vector3 localPosition2 = legendItemCell2.CellTrans.localPosition;
-					localPosition2.y += LegendForgeCellSize.y * 7f;
-					legendItemCell2.CellTrans.localPosition = localPosition2;
+					LegendItemCell legendItemCell = vLegendItemCell[(LegendForgeCellIndex + 4) % 7];
+					Vector3 localPosition = legendItemCell.CellTrans.localPosition;
+					localPosition.y += LegendForgeCellSize.y * 7f;
+					legendItemCell.CellTrans.localPosition = localPosition;
 					LegendForgeCellIndex--;
-					legendItemCell2.Init(LegendForgeCellIndex - 2);
+					legendItemCell.Init(LegendForgeCellIndex - 2);
 				}
 				LegendForgeScrollView.UpdateBounds();
 				LegendForgeScrollView.DisableSpring();
@@ -151,10 +151,10 @@ public class LegendForgePopup : HDPopup.PopupBase
 		{
 			return;
 		}
-		if (mInventoryGold != DM.sRebirthPoint64.Value)
+		if (mInventoryRebirthPoint != DM.sRebirthPoint64.Value)
 		{
 			GoldLabel.text = string.Format(Common.numberFormat, DM.sRebirthPoint64.Value);
-			mInventoryGold = DM.sRebirthPoint64.Value;
+			mInventoryRebirthPoint = DM.sRebirthPoint64.Value;
 		}
 		if (mInventoryCash != DM.sCash.Value)
 		{
@@ -169,7 +169,7 @@ public class LegendForgePopup : HDPopup.PopupBase
 		CashLabel.text = string.Format(Common.numberFormat, DM.sCash.Value);
 		// Upper limit for the row counter, derived from the entry count: 41 entries give (40 / 4)
 		// - 4 = 6.
-		sItemInventoryValue = (DM.mLegendForgeData.GetCount() - 1) / 4 - 4;
+		LegendForgeCellIndexMax = (DM.mLegendForgeData.GetCount() - 1) / 4 - 4;
 		LegendForgeCellIndex = 2;
 		InvenCellPlusMinus = 0;
 		LegendForgeInitialize();
@@ -179,12 +179,12 @@ public class LegendForgePopup : HDPopup.PopupBase
 	{
 		// Cells scale from a 720-wide layout, using the screen width instead when the screen is
 		// narrower than the background.
-		float num = MainBackgroundSprite.width / 720f;
-		if (DM.ScreenSize.x < (float)MainBackgroundSprite.width)
+		float scale = MainBackgroundSprite.width / 720f;
+		if (DM.ScreenSize.x < MainBackgroundSprite.width)
 		{
-			num = DM.ScreenSize.x / 720f;
+			scale = DM.ScreenSize.x / 720f;
 		}
-		LegendForgeCellSize = new Vector2(660f * num, 205f * num);
+		LegendForgeCellSize = new Vector2(660f * scale, 205f * scale);
 		LegendForgeGrid.cellWidth = LegendForgeCellSize.x;
 		LegendForgeGrid.cellHeight = LegendForgeCellSize.y;
 		for (int i = 0; i < vLegendItemCell.Length; i++)
@@ -211,10 +211,10 @@ public class LegendForgePopup : HDPopup.PopupBase
 
 	public void SelectItem(GameObject io)
 	{
-		LegendForgeObject component = io.GetComponent<LegendForgeObject>();
-		if (component.mObjectIndex != -1)
+		LegendForgeObject forgeObject = io.GetComponent<LegendForgeObject>();
+		if (forgeObject.mObjectIndex != -1)
 		{
-			HDPopup.PopupManager.instance.CreatePopup<LegendForgeItemPopup>(PopupType.LegendForgeItemPopup).Setting(component.mObjectIndex);
+			HDPopup.PopupManager.instance.CreatePopup<LegendForgeItemPopup>(PopupType.LegendForgeItemPopup).Setting(forgeObject.mObjectIndex);
 		}
 	}
 
