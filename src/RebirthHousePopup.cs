@@ -57,7 +57,7 @@ public class RebirthHousePopup : PopupBase
 
 	private int Gold;
 
-	private bool Cash;
+	private bool DoubleRebirthFlag;
 
 	protected override void InitializePopup()
 	{
@@ -124,12 +124,12 @@ public class RebirthHousePopup : PopupBase
 	/// </summary>
 	private long PointCalculate(int index, int stageCount)
 	{
-		long num = 0L;
+		long point = 0L;
 		for (int i = 1; i <= stageCount; i++)
 		{
-			num += (long)((float)i / (float)Common.RebirthStagePoint[index]);
+			point += (long)((float)i / Common.RebirthStagePoint[index]);
 		}
-		return num;
+		return point;
 	}
 
 	/// <summary>
@@ -139,38 +139,36 @@ public class RebirthHousePopup : PopupBase
 	private void RealTimeRefresh()
 	{
 		rebirthPoint = 0L;
-		int num = 0;
 		for (int i = 0; i < 5; i++)
 		{
 			DM.mDungeonObjectList[(HDDefine.DungeonType)i].DungeonPause(true);
 			mDungeonStageLabels[i].text = string.Format("{0} Stage", DM.vDungeonDataList[(HDDefine.DungeonType)i].sDungeonLevel.Value);
 			if (DM.vDungeonDataList[(HDDefine.DungeonType)i].mUnlockFlag)
 			{
-				long num2 = PointCalculate(i, DM.vDungeonDataList[(HDDefine.DungeonType)i].sDungeonLevel.Value);
-				mDungeonRebirthPoints[i].text = num2.ToString();
-				rebirthPoint += num2;
-				num += DataManager.instance.vDungeonDataList[(HDDefine.DungeonType)i].sDungeonLevel.Value;
+				long stagePoint = PointCalculate(i, DM.vDungeonDataList[(HDDefine.DungeonType)i].sDungeonLevel.Value);
+				mDungeonRebirthPoints[i].text = stagePoint.ToString();
+				rebirthPoint += stagePoint;
 			}
 			else
 			{
 				mDungeonRebirthPoints[i].text = "0";
 			}
 		}
-		// num3 keeps the dungeon-only sum, so the village and building bonuses are both
+		// basePoint keeps the dungeon-only sum, so the village and building bonuses are both
 		// percentages of that base and do not compound on each other.
-		long num3 = rebirthPoint;
+		long basePoint = rebirthPoint;
 		// The integer division runs first, and the * 0.1f then turns the result into a percentage
 		// with one decimal place. For example, 250 village points with a bonus point of 100 gives
 		// 2500 / 100 = 25, which is 2.5%. On a base of 1000 that adds 25.
-		long num4 = (long)((float)(DataManager.instance.sVillagePoint.Value * 10 / Common.RebirthVillageBonusPoint) * 0.1f * (float)num3 * 0.01f);
-		mVillageBonusLabel.text = num4.ToString();
-		rebirthPoint += num4;
+		long villageBonus = (long)((DataManager.instance.sVillagePoint.Value * 10 / Common.RebirthVillageBonusPoint) * 0.1f * basePoint * 0.01f);
+		mVillageBonusLabel.text = villageBonus.ToString();
+		rebirthPoint += villageBonus;
 		// The building ability value is read as a percentage of the dungeon-only base.
-		long num5 = (long)(DM.GetBuildingAbilityValue(HDDefine.VillageAbilityType.RebirthReinforce) * (float)num3 * 0.01f);
-		mRebirthBonusLabel.text = num5.ToString();
-		rebirthPoint += num5;
-		long num6 = (long)(DataManager.instance.GetWeaponCountFormGrade(HDDefine.Grade.Star7) * Common.Rebirth7GradePoint);
-		rebirthPoint += num6;
+		long rebirthBonus = (long)(DM.GetBuildingAbilityValue(HDDefine.VillageAbilityType.RebirthReinforce) * basePoint * 0.01f);
+		mRebirthBonusLabel.text = rebirthBonus.ToString();
+		rebirthPoint += rebirthBonus;
+		long weaponPoint = DataManager.instance.GetWeaponCountFormGrade(HDDefine.Grade.Star7) * Common.Rebirth7GradePoint;
+		rebirthPoint += weaponPoint;
 		mTotalLabel.text = string.Format(Common.numberFormat, rebirthPoint);
 	}
 
@@ -185,34 +183,32 @@ public class RebirthHousePopup : PopupBase
 		MagicStoneLabel.text = string.Format(Common.numberFormat, DataManager.instance.sCash.Value);
 		MacroFlag = false;
 		Gold = 0;
-		int num = 0;
 		for (int i = 0; i < 5; i++)
 		{
 			DataManager.instance.mDungeonObjectList[(HDDefine.DungeonType)i].DungeonPause(true);
 			mDungeonStageLabels[i].text = string.Format("{0} Stage", DataManager.instance.vDungeonDataList[(HDDefine.DungeonType)i].sDungeonLevel.Value);
 			if (DataManager.instance.vDungeonDataList[(HDDefine.DungeonType)i].mUnlockFlag)
 			{
-				long num2 = PointCalculate(i, DataManager.instance.vDungeonDataList[(HDDefine.DungeonType)i].sDungeonLevel.Value);
-				mDungeonRebirthPoints[i].text = num2.ToString();
-				rebirthPoint += num2;
-				num += DataManager.instance.vDungeonDataList[(HDDefine.DungeonType)i].sDungeonLevel.Value;
+				long stagePoint = PointCalculate(i, DataManager.instance.vDungeonDataList[(HDDefine.DungeonType)i].sDungeonLevel.Value);
+				mDungeonRebirthPoints[i].text = stagePoint.ToString();
+				rebirthPoint += stagePoint;
 			}
 			else
 			{
 				mDungeonRebirthPoints[i].text = "0";
 			}
 		}
-		long num3 = rebirthPoint;
-		long num4 = (long)((float)(DataManager.instance.sVillagePoint.Value * 10 / Common.RebirthVillageBonusPoint) * 0.1f * (float)num3 * 0.01f);
-		mVillageBonusLabel.text = num4.ToString();
-		rebirthPoint += num4;
-		long num5 = (long)(DM.GetBuildingAbilityValue(HDDefine.VillageAbilityType.RebirthReinforce) * (float)num3 * 0.01f);
-		mRebirthBonusLabel.text = num5.ToString();
-		rebirthPoint += num5;
-		long num6 = (long)(DataManager.instance.GetWeaponCountFormGrade(HDDefine.Grade.Star7) * Common.Rebirth7GradePoint);
+		long basePoint = rebirthPoint;
+		long villageBonus = (long)((DataManager.instance.sVillagePoint.Value * 10 / Common.RebirthVillageBonusPoint) * 0.1f * basePoint * 0.01f);
+		mVillageBonusLabel.text = villageBonus.ToString();
+		rebirthPoint += villageBonus;
+		long rebirthBonus = (long)(DM.GetBuildingAbilityValue(HDDefine.VillageAbilityType.RebirthReinforce) * basePoint * 0.01f);
+		mRebirthBonusLabel.text = rebirthBonus.ToString();
+		rebirthPoint += rebirthBonus;
+		long weaponPoint = DataManager.instance.GetWeaponCountFormGrade(HDDefine.Grade.Star7) * Common.Rebirth7GradePoint;
 		mWeapon7GradeCountLabel.text = DataManager.instance.GetWeaponCountFormGrade(HDDefine.Grade.Star7).ToString();
-		mWeaponRebirthPointLabel.text = num6.ToString();
-		rebirthPoint += num6;
+		mWeaponRebirthPointLabel.text = weaponPoint.ToString();
+		rebirthPoint += weaponPoint;
 		mTotalLabel.text = string.Format(Common.numberFormat, rebirthPoint);
 		RebornObject.SetActive(false);
 		ReborningTime = 0f;
@@ -226,7 +222,7 @@ public class RebirthHousePopup : PopupBase
 	private void MacroCheckCallback()
 	{
 		DataManager.instance.mRebirthingFlag = true;
-		RebornPlay(Cash);
+		RebornPlay(DoubleRebirthFlag);
 	}
 
 	/// <summary>
@@ -241,9 +237,9 @@ public class RebirthHousePopup : PopupBase
 		}
 		if (DataManager.instance.vDungeonDataList[HDDefine.DungeonType.NormalDungeon1].sDungeonLevel.Value >= Common.RebirthStageMinValue)
 		{
-			// Cash is stored before any popup opens, because MacroCheckCallback may run later from
-			// UnMacroPopup and reads it then.
-			Cash = false;
+			// DoubleRebirthFlag is stored before any popup opens, because MacroCheckCallback may run
+			// later from UnMacroPopup and reads it then.
+			DoubleRebirthFlag = false;
 			// The check popup appears once the counter reaches RebirthMacroRewardCount, and the
 			// counter then restarts at 0. The gold returned by Setting is reported in the
 			// completion toast.
@@ -277,10 +273,10 @@ public class RebirthHousePopup : PopupBase
 		if (DataManager.instance.sCash.Value < Common.RebirthCost)
 		{
 			SelectPopup selectPopup = PopupManager.instance.CreatePopup<SelectPopup>(HDDefine.PopupType.SelectPopup);
-			selectPopup.Setting(TextManager.instance.GetText("MagicStoneLackTitleText"), string.Format(TextManager.instance.GetText("MagicStoneLackCommentText"), new object[0]), false, DataManager.instance.MagicStoneLackGotoShop, null, true);
+			selectPopup.Setting(TextManager.instance.GetText("MagicStoneLackTitleText"), string.Format(TextManager.instance.GetText("MagicStoneLackCommentText")), false, DataManager.instance.MagicStoneLackGotoShop, null, true);
 			return;
 		}
-		Cash = true;
+		DoubleRebirthFlag = true;
 		if (DataManager.instance.sMacroCheckCount.Value == Common.RebirthMacroRewardCount)
 		{
 			UnMacroPopup unMacroPopup = PopupManager.instance.CreatePopup<UnMacroPopup>(HDDefine.PopupType.UnMacroPopup);
@@ -357,13 +353,13 @@ public class RebirthHousePopup : PopupBase
 
 	private void RebirthProcess()
 	{
-		if (DataManager.instance.vDungeonDataList[HDDefine.DungeonType.NormalDungeon1].sDungeonLevel.Value < 100)
+		if (DataManager.instance.vDungeonDataList[HDDefine.DungeonType.NormalDungeon1].sDungeonLevel.Value < Common.RebirthStageMinValue)
 		{
 			return;
 		}
 		// rebirthPoint is doubled everywhere on the paid path: the points added, the RebirthLab
 		// experience and the toast.
-		if (Cash)
+		if (DoubleRebirthFlag)
 		{
 			DataManager.instance.TouchBlock(true);
 			// Rebirth() resets progress before the points are added, so the reset does not touch
