@@ -397,8 +397,7 @@ public class HDAds : MonoBehaviour
                 case HDAdsType.Unity:
                     if (Monetization.IsReady(UnityInterstitialPID))
                     {
-                        ShowAdPlacementContent ad = null;
-                        ad = Monetization.GetPlacementContent(UnityInterstitialPID) as UnityEngine.Monetization.ShowAdPlacementContent;
+                        ShowAdPlacementContent ad = Monetization.GetPlacementContent(UnityInterstitialPID) as ShowAdPlacementContent;
 
                         if (ad != null)
                         {
@@ -538,8 +537,7 @@ public class HDAds : MonoBehaviour
                 case HDAdsType.Unity:
                     if (Monetization.IsReady(UnityRewardPID))
                     {
-                        ShowAdPlacementContent ad = null;
-                        ad = Monetization.GetPlacementContent(UnityRewardPID) as UnityEngine.Monetization.ShowAdPlacementContent;
+                        ShowAdPlacementContent ad = Monetization.GetPlacementContent(UnityRewardPID) as ShowAdPlacementContent;
 
                         // If the placement is ready but is not ShowAdPlacementContent, nothing is
                         // shown and waitTime is left alone. The loop then rechecks Unity every

@@ -72,10 +72,10 @@ public class TitleScript : SceneBase {
         bgSprite.width = (int)DataManager.instance.ScreenSize.x;
         bgSprite.height = (int)DataManager.instance.ScreenSize.y;
 
-        GameObject TitleObject2 = Instantiate(Resources.Load("Prefab/Object/SwordGloryAura"), new Vector3(0, 0, 800), transform.rotation) as GameObject;
-        TitleObject2.transform.parent = TitleParent;
-        TitleObject2.transform.localPosition = new Vector3(0,-180,-5);
-        TitleObject2.transform.localScale = Vector2.one;
+        GameObject AuraObject = Instantiate(Resources.Load("Prefab/Object/SwordGloryAura"), new Vector3(0, 0, 800), transform.rotation) as GameObject;
+        AuraObject.transform.parent = TitleParent;
+        AuraObject.transform.localPosition = new Vector3(0,-180,-5);
+        AuraObject.transform.localScale = Vector2.one;
 
         GameObject SwordSprite = GameObject.Find("SwordSprite");
         SwordSprite.transform.localPosition = Vector3.zero;
@@ -568,7 +568,7 @@ public class TitleScript : SceneBase {
         // the life of this scene.
         if(vocCount == 0)
         {
-            VocPopup vocPopup = HDPopup.PopupManager.instance.CreatePopup<VocPopup>(HDDefine.PopupType.VocPopup);
+            HDPopup.PopupManager.instance.CreatePopup<VocPopup>(HDDefine.PopupType.VocPopup);
             vocCount++;
         }
     }
